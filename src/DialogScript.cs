@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members beyond an empty constructor.
+/// </summary>
+public class DialogScript {
+	public DialogScript() {
+	}
+	
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Enemy animations use the shared character behaviour unchanged.
+/// </summary>
+[AddComponentMenu("ESE Enemy/Animations")]
+[RequireComponent(typeof(CharacterState))]
+public class EnemyAnimations : CharacterAnimation
+{	
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GrapplingPoint : MonoBehaviour {
+	/// <summary>
+	/// Empty behaviour.
+	/// </summary>
+	public void Update () {
+	
+	}
+}

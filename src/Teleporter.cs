@@ -1,0 +1,136 @@
+using UnityEngine;
+using System.Collections;
+
+[AddComponentMenu("ESE Entities/Teleporter")]
+public class Teleporter : Trigger
+{
+	public Transform spawnLocation;
+	public Vector3 	spawnVelocity; // final velocity, in local coordinates. ie, forward = infront of player
+	public bool		scaleSpawnedObjects = false;
+	public bool		shouldSpawnedObjectsCollide = false;
+	public bool		randomizeTeleportSpawnRotationX;
+	public bool		randomizeTeleportSpawnRotationY;
+	public bool		randomizeTeleportSpawnRotationZ;
+	public bool		addAsChildToThisTransform = false;
+	public SpawnType		useSpawnLocationPositionRotation;
+	public int		maxSpawnAmount = 0;
+	ArrayList spawnedGameObjects;
+
+	public void Start()
+	{
+		base.Start();
+		spawnedGameObjects = new ArrayList();
+	}
+	
+	protected override void ActivateTrigger(Object target)
+	{
+		GameObject targetGo = target as GameObject;
+		if ( targetGo )
+		{
+			// This rescales the teleported object itself to this trigger's scale.
+			if ( scaleSpawnedObjects )
+				targetGo.transform.localScale = transform.localScale;
+				
+			Vector3 teleportPosition;
+			Quaternion teleportRotation;
+			getTeleportPositionAndRotation(targetGo, out teleportPosition, out teleportRotation);
+			
+			// The existing object is moved, not copied, so its identity and components carry over.
+			Transform go = targetGo.transform;
+			go.position = teleportPosition;
+			go.rotation = teleportRotation;
+
+			if ( addAsChildToThisTransform )
+			{
+				if ( go )
+				{
+					go.parent = transform;
+				}
+			}
+			
+			// Teleported objects are handed to ItemManager only when they are not meant to
+			// collide.
+			if ( !shouldSpawnedObjectsCollide )
+				ItemManager.Instance.addItem(targetGo);
+			
+			OnTeleported(targetGo);
+			
+			Rigidbody spawnRD = targetGo.rigidbody;
+			if (spawnRD)
+			{
+				// spawnVelocity is local: with a spawn location, its forward is where the body is
+				// sent.
+				Vector3 direction = transform.TransformDirection(spawnVelocity);
+				if ( spawnLocation )
+					direction = spawnLocation.TransformDirection(spawnVelocity);
+				spawnRD.velocity = direction;
+			}
+			
+			// The same object can be listed more than once, and going over the cap destroys the
+			// teleported object itself.
+			if ( maxSpawnAmount > 0 )
+			{
+				spawnedGameObjects.Add(targetGo);
+				if ( spawnedGameObjects.Count > maxSpawnAmount )
+				{
+					GameObject firstEnter = spawnedGameObjects[0] as GameObject;
+					spawnedGameObjects.Remove(firstEnter);
+					Destroy(firstEnter);
+				}
+			}
+		}
+	}
+	
+	private void getTeleportPositionAndRotation(GameObject toBeTeleported, out Vector3 teleportPosition, out Quaternion teleportRotation)
+	{
+		// Default - use transform of the source object
+		teleportPosition = toBeTeleported.transform.position;
+		teleportRotation = toBeTeleported.transform.rotation;
+
+		if ( spawnLocation )
+		{
+			if ( useSpawnLocationPositionRotation == SpawnType.Position 
+				|| useSpawnLocationPositionRotation == SpawnType.Both )
+				teleportPosition = spawnLocation.position;
+				
+			if ( useSpawnLocationPositionRotation == SpawnType.Rotation 
+				|| useSpawnLocationPositionRotation == SpawnType.Both )
+				teleportRotation = spawnLocation.rotation;
+				
+		} else
+		{
+			if ( useSpawnLocationPositionRotation == SpawnType.Position 
+				|| useSpawnLocationPositionRotation == SpawnType.Both )
+				teleportPosition = transform.position;
+				
+			if ( useSpawnLocationPositionRotation == SpawnType.Rotation 
+				|| useSpawnLocationPositionRotation == SpawnType.Both )
+				teleportRotation = transform.rotation;
+		}
+
+		// As in Spawner, these are quaternion parts, and randomizing one turns the result into a
+		// look direction.
+		float xValue = teleportRotation.x;
+		float yValue = teleportRotation.y;
+		float zValue = teleportRotation.z;
+		
+		if ( randomizeTeleportSpawnRotationX )
+			xValue = Random.Range(0.0f, 2.0f);
+			
+		if ( randomizeTeleportSpawnRotationY )
+			yValue = Random.Range(0.0f, 2.0f);
+			
+		if ( randomizeTeleportSpawnRotationZ )
+			zValue = Random.Range(0.0f, 2.0f);
+						
+		if ( randomizeTeleportSpawnRotationX || randomizeTeleportSpawnRotationY || randomizeTeleportSpawnRotationZ )
+		{
+			Vector3 direction = new Vector3(xValue, yValue, zValue);
+			teleportRotation = Quaternion.LookRotation( direction );
+		}
+	}
+
+	public virtual void OnTeleported(GameObject gameObject)
+	{
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+[AddComponentMenu("GALNENIX Triggers/Trigger By Tag")]
+public class TriggerSendMsgOnDisable : MonoBehaviour 
+{
+	public string nameToHit;
+	public string msgToSend;
+	
+	GameObject obj = null;
+	
+	public void OnDisable()
+	{
+		this.ActivateTrigger( null );
+	}
+	
+	protected void ActivateTrigger (Object target)
+	{
+		// Looked up by name on every disable; GameObject.Find sees only active objects.
+		obj = GameObject.Find( nameToHit );
+		obj.SendMessage( msgToSend );
+	}
+}
