@@ -85,6 +85,24 @@ public class CharacterMoving : MonoBehaviour
 	{
 		paused = pause;
 	}
+	
+	/// <summary>
+	/// Moves the controller by the summed movement, keeps its collision flags and position, then
+	/// runs the after-movement updates. Nothing moves while the game is paused.
+	/// </summary>
+	public void Update()
+	{
+		if (!paused)
+		{
+			movement = UpdateMovement();
+			collisionFlags = controller.Move(movement);
+			position = transform.position;
+			foreach(IAfterMovement afterMovement in afterMovements)
+			{
+				afterMovement.UpdateAfterMovement();
+			}
+		}
+	}
 
 	private Vector3 UpdateMovement()
 	{
