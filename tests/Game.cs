@@ -22,7 +22,8 @@ public abstract class Game
 	{
 		Application.LoadLevel(level);
 		Engine.Step();
-		if (PlayerStatusManager.Instance) PlayerStatusManager.Instance.ResetPlayerStats();
+		PlayerStatusManager status = (PlayerStatusManager)Object.FindObjectOfType(typeof(PlayerStatusManager));
+		if (status) status.ResetPlayerStats();
 		Engine.Step();
 	}
 
