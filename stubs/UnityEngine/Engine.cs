@@ -388,8 +388,32 @@ namespace UnityEngine
 			c.owner = go;
 			go.components.Add(c);
 			MonoBehaviour b = c as MonoBehaviour;
-			if (b != null) behaviours.Add(b);
+			if (b != null)
+			{
+				behaviours.Add(b);
+				InitialiseSerialized(b);
+			}
 			return c;
+		}
+
+		/// <summary>
+		/// As Unity's serializer does, a script's public field left null holds an empty array, list or string,
+		/// or a new instance of its serializable class.
+		/// </summary>
+		static void InitialiseSerialized(MonoBehaviour b)
+		{
+			for (Type t = b.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+				{
+					Type type = f.FieldType;
+					if (f.GetValue(b) != null || typeof(Object).IsAssignableFrom(type)) continue;
+					if (type == typeof(string)) f.SetValue(b, "");
+					else if (type.IsArray) f.SetValue(b, Array.CreateInstance(type.GetElementType(), 0));
+					else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(b, Activator.CreateInstance(type));
+					else if (type.IsClass && (type.Attributes & TypeAttributes.Serializable) != 0 && type.GetConstructor(Type.EmptyTypes) != null) f.SetValue(b, Activator.CreateInstance(type));
+				}
+			}
 		}
 
 		static void Awake(MonoBehaviour b)
