@@ -70,9 +70,14 @@ public static class Scenes
 		return go;
 	}
 
+	/// <summary>Half-second clips; idle, walk, run and the swim cycles are imported as loops.</summary>
 	static void Clips(Animation animation, params string[] names)
 	{
-		foreach (string name in names) animation.AddClip(name, 0.5f);
+		foreach (string name in names)
+		{
+			animation.AddClip(name, 0.5f);
+			if (name == "idle" || name == "walk" || name == "run" || name.StartsWith("swim")) animation[name].wrapMode = WrapMode.Loop;
+		}
 	}
 
 	static void CharacterClips(GameObject go)
@@ -105,6 +110,14 @@ public static class Scenes
 		manager.gameLogo = Make("GameLogo", Vector3.zero).AddComponent<Renderer>();
 		manager.guiSkin = new GUISkin { name = "skin" };
 		manager.useButtonSound = Sound("use");
+		DialogHudManager dialog = hud.AddComponent<DialogHudManager>();
+		dialog.dialogScroll = scroll.transform;
+		dialog.openSound = Sound("scroll_open");
+		dialog.closeSound = Sound("scroll_close");
+		DialogGUI dialogGui = hud.GetComponent<DialogGUI>();
+		dialogGui.enableGUI = inLevel;
+		dialogGui.leftText.posX = -400;
+		dialogGui.rightText.posX = 400;
 
 		MainMenuGUI menu = hud.AddComponent<MainMenuGUI>();
 		menu.enableGUI = !inLevel;
@@ -135,11 +148,6 @@ public static class Scenes
 
 		hud.AddComponent<GamePause>();
 		hud.AddComponent<TransitionManager>();
-		DialogHudManager dialog = hud.AddComponent<DialogHudManager>();
-		dialog.dialogScroll = scroll.transform;
-		dialog.openSound = Sound("scroll_open");
-		dialog.closeSound = Sound("scroll_close");
-		hud.GetComponent<DialogGUI>().enableGUI = inLevel;
 		ItemMenuGUI items = hud.AddComponent<ItemMenuGUI>();
 		items.pizzaSlices = wheel.transform;
 		items.timeTillReset = 1f;
@@ -198,8 +206,8 @@ public static class Scenes
 		ComboAttack[] combo = new ComboAttack[4];
 		for (int i = 0; i < 4; i++) combo[i] = new ComboAttack { attackAnimation = "punch" + (i + 1) };
 		attack.groundComboAttacks = combo;
-		attack.hitPosition = new Vector3(0, 0, 1);
-		attack.hitRadius = 1.5f;
+		attack.hitPosition = new Vector3(0, 0, 1.5f);
+		attack.hitRadius = 0.9f;
 		attack.pushFactor = 2f;
 		attack.rboPushFactor = 100f;
 		attack.typeOfAttack = DamageType.Melee;
@@ -213,9 +221,6 @@ public static class Scenes
 
 		damage.hurtFlash = Flash("HurtFlash", player).transform;
 		damage.commonDamageTakenSounds = new AudioClip[] { Sound("hurt") };
-		damage.meleeDamageTakenSounds = new AudioClip[0];
-		damage.explosionDamageTakenSounds = new AudioClip[0];
-		damage.fallingDamageTakenSounds = new AudioClip[0];
 		death.respawnDelayEffect = 0.5f;
 
 		Make("r_hand", position + new Vector3(0.4f, 0.5f, 0), player);
@@ -265,8 +270,8 @@ public static class Scenes
 		enemy.AddComponent<EnemyVertical>();
 		EnemyAttack attack = enemy.AddComponent<EnemyAttack>();
 		attack.groundComboAttacks = new ComboAttack[] { new ComboAttack { attackAnimation = "punch1", attackDamage = 10 } };
-		attack.hitPosition = new Vector3(0, 0, 1);
-		attack.hitRadius = 1.5f;
+		attack.hitPosition = new Vector3(0, 0, 1.5f);
+		attack.hitRadius = 0.9f;
 		attack.pushFactor = 1f;
 		attack.typeOfAttack = DamageType.Melee;
 		attack.blockFx = Prefab("EnemyBlockFx").transform;
@@ -295,21 +300,24 @@ public static class Scenes
 		return respawn;
 	}
 
-	/// <summary>An NPC walking between two waypoints; entering its trigger opens a two-page dialog.</summary>
+	/// <summary>
+	/// An NPC walking a loop of three waypoints (it never turns straight back, so two would not do);
+	/// entering its trigger opens a two-page dialog.
+	/// </summary>
 	public static GameObject Npc(Vector3 position)
 	{
-		GameObject first = Make("WaypointA", position);
-		GameObject second = Make("WaypointB", position + new Vector3(0, 0, 10));
-		Waypoint a = first.AddComponent<Waypoint>();
-		Waypoint b = second.AddComponent<Waypoint>();
-		a.wptList = new GameObject[] { second };
-		b.wptList = new GameObject[] { first };
-		a.returnRandomWpt = false;
-		b.returnRandomWpt = false;
+		GameObject[] points = new GameObject[3];
+		for (int i = 0; i < 3; i++) points[i] = Make("Waypoint" + i, position + new Vector3(i == 1 ? 8 : 0, 0, i == 0 ? 0 : 8));
+		for (int i = 0; i < 3; i++)
+		{
+			Waypoint waypoint = points[i].AddComponent<Waypoint>();
+			waypoint.wptList = new GameObject[] { points[(i + 1) % 3] };
+			waypoint.returnRandomWpt = false;
+		}
 
 		GameObject npc = Make("NPC", position);
 		Clips(npc.AddComponent<Animation>(), "walk", "idle");
-		npc.AddComponent<CharacterWaypointMove>().firstWaypoint = second;
+		npc.AddComponent<CharacterWaypointMove>().firstWaypoint = points[1];
 
 		GameObject closer = Make("DialogCloser", position);
 		DialogCloseTrigger close = closer.AddComponent<DialogCloseTrigger>();
