@@ -10,14 +10,14 @@ public class DialogPageTrigger : Trigger {
 	/// </summary>
 	public int pageNumber = 0;
 	
-	protected override void ActivateTrigger () {
+	protected override void ActivateTriggers () {
 		DialogHudManager dialogManager = DialogHudManager.Instance;
 		if(pageNumber == -1) {
 			StartCoroutine(dialogManager.StopPrintToScreen());
 		} else {
 			StartCoroutine(dialogManager.PrintPageToScreen(pageNumber));
 		}
-		// Chained triggers fire after the page change has been started.
-		this.ActivateTriggers();
+		// The page change starts first; then the base fires this trigger's own targets.
+		base.ActivateTriggers();
 	}
 }
