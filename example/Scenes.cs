@@ -169,7 +169,7 @@ public static class Scenes
 		GameObject player = Make("Player", position);
 		player.tag = "Player";
 		player.active = false;
-		player.AddComponent<CharacterController>();
+		player.AddComponent<CharacterController>().center = new Vector3(0, 0.5f, 0);
 		player.AddComponent<Rigidbody>().isKinematic = true;
 		player.AddComponent<AudioSource>().clip = Sound("swing");
 		CharacterClips(player);
@@ -197,7 +197,7 @@ public static class Scenes
 		swimming.big_splash = Emitter("BigSplash", null, true).gameObject;
 		swimming.surface_waves = Emitter("SurfaceWaves", null, false).gameObject;
 		swimming.underwater_bubbles = Emitter("UnderwaterBubbles", null, true).gameObject;
-		swimming.underwater_bubbles_pos = Make("BubblesPos", position + Vector3.up, player);
+		swimming.underwater_bubbles_pos = Make("BubblesPos", position + new Vector3(0, 1.5f, 0), player);
 
 		animations.landingParticle = Emitter("LandingDust", player, false);
 		animations.landingParticle.maxEnergy = 0.5f;
@@ -223,7 +223,7 @@ public static class Scenes
 		damage.commonDamageTakenSounds = new AudioClip[] { Sound("hurt") };
 		death.respawnDelayEffect = 0.5f;
 
-		Make("r_hand", position + new Vector3(0.4f, 0.5f, 0), player);
+		Make("r_hand", position + new Vector3(0.4f, 1, 0), player);
 		GameObject rope = Prefab("HookGraphic");
 		Make("root_handle", Vector3.zero, rope);
 		Make("hook", Vector3.zero, rope);
@@ -261,7 +261,7 @@ public static class Scenes
 		GameObject enemy = Make("Enemy", position);
 		enemy.tag = "Enemy";
 		enemy.active = false;
-		enemy.AddComponent<CharacterController>();
+		enemy.AddComponent<CharacterController>().center = new Vector3(0, 0.5f, 0);
 		enemy.AddComponent<Rigidbody>().isKinematic = true;
 		enemy.AddComponent<AudioSource>();
 		CharacterClips(enemy);
@@ -363,7 +363,7 @@ public static class Scenes
 		Make("LockCursor", Vector3.zero).AddComponent<LockCursorSimple>();
 		Make("ItemManager", Vector3.zero).AddComponent<ItemManager>();
 		Checkpoint("Respawn", new Vector3(0, 0, -3), true);
-		Player(new Vector3(0, 0.5f, 0));
+		Player(new Vector3(0, 0, 0.5f));
 
 		GameObject booty = Make("Booty", new Vector3(0, 0.5f, 6));
 		booty.AddComponent<Renderer>();
@@ -380,7 +380,7 @@ public static class Scenes
 		pad.AddComponent<AudioSource>().clip = Sound("jump_pad");
 		pad.AddComponent<JumpPad>();
 
-		Enemy(new Vector3(-20, 0.5f, 45));
+		Enemy(new Vector3(-20, 0, 45));
 
 		GameObject fallout = Make("FalloutDeath", new Vector3(0, -40, 0));
 		Box(fallout, new Vector3(400, 10, 400), true);

@@ -411,7 +411,7 @@ namespace UnityEngine
 					if (type == typeof(string)) f.SetValue(b, "");
 					else if (type.IsArray) f.SetValue(b, Array.CreateInstance(type.GetElementType(), 0));
 					else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(b, Activator.CreateInstance(type));
-					else if (type.IsClass && (type.Attributes & TypeAttributes.Serializable) != 0 && type.GetConstructor(Type.EmptyTypes) != null) f.SetValue(b, Activator.CreateInstance(type));
+					else if (type.IsClass && Attribute.IsDefined(type, typeof(SerializableAttribute)) && type.GetConstructor(Type.EmptyTypes) != null) f.SetValue(b, Activator.CreateInstance(type));
 				}
 			}
 		}
