@@ -311,13 +311,18 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>An invoke that falls due while the due ones run (a zero delay) runs in the same pass.</summary>
 		static void RunInvokes()
 		{
-			foreach (Invocation i in invokes.ToArray())
+			for (int pass = 0; pass < 100; pass++)
 			{
-				if (Time.time < i.due - timeTolerance) continue;
-				invokes.Remove(i);
-				if (i.target) Call(i.target, i.method, null);
+				List<Invocation> due = invokes.FindAll(i => Time.time >= i.due - timeTolerance);
+				if (due.Count == 0) return;
+				foreach (Invocation i in due)
+				{
+					invokes.Remove(i);
+					if (i.target) Call(i.target, i.method, null);
+				}
 			}
 		}
 
