@@ -313,10 +313,10 @@ public class PlayerStatusManager : MonoBehaviour
 	/// </summary>
 	public bool RemovePercentOfBooty(double percent)
 	{
-		// Keeps the fraction left and removes that much. With booty 100 and percent 0.25 it
-		// removes 75, leaving 25. The cast truncates toward zero.
-		double fractionLeft = booty * (1 - percent);
-		int bootyToRemove = (int)fractionLeft;
+		// Removes that fraction of the booty. With booty 100 and percent 0.25 it removes 25,
+		// leaving 75. The cast truncates toward zero.
+		double fractionToRemove = booty * percent;
+		int bootyToRemove = (int)fractionToRemove;
 		return RemoveBooty(bootyToRemove);
 	}
 	
