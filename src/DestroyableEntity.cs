@@ -20,6 +20,7 @@ public class DestroyableEntity : Entity {
 	public AudioClip[] fallingDamageTakenSounds;
 
 	private int currentIndicatorLevel;
+	private float startHitPoints;
 	
 	public int CurrentIndicatorLevel {
 		get{ return currentIndicatorLevel; }
@@ -27,6 +28,7 @@ public class DestroyableEntity : Entity {
 	}
 	
 	public void Start() {
+		startHitPoints = hitPoints;
 		int IndicatorHitPointsNumber =  IndicatorHitPointsLength();
 		int IndicatorTransformNumber = IndicatorTransformLength();
 		// The two arrays must match in length, because a level index from one is used in the
@@ -113,18 +115,18 @@ public class DestroyableEntity : Entity {
 	
 	private int calculateIndicatorProgress(){
 		int lengthArray = IndicatorHitPointsLength();
-        // go over all HitPoints-Triggers
-        for (int i = 0; i < lengthArray; i++)
+        // go over all HitPoints-Triggers, from the last one down
+        for (int i = lengthArray - 1; i >= 0; i--)
 		{
-            float potentialProgressHP = hitPoints - hitPointsLostBeforeIndicatingDamage[i];
-			// check if hitpoints are less or equal to remaining hitpoints 
-			if(potentialProgressHP <= hitPoints)
+            float hitPointsLost = startHitPoints - hitPoints;
+			// check if the hit points lost since the start reach this trigger's threshold
+			if(hitPointsLost >= hitPointsLostBeforeIndicatingDamage[i])
 			{
 				// return index of current Trigger
 				return i;
 			}
 		}
-		// if no more damage-indicators can be reached
+		// if no damage-indicator has been reached yet
 		// return the value which indicates the the beginning
 		return -1;
 	}
