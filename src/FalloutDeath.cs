@@ -12,9 +12,9 @@ public class FalloutDeath : MonoBehaviour
         // Exact type match, so only a CharacterController collider receives the damage message.
         if (other.GetType() == typeof(CharacterController))
         {
-            // SendMessage requires a receiver on the object; 1000 is passed as the falling damage
-            // amount.
-            other.SendMessage("ApplyFallingDamage", 1000f);
+            // SendMessage requires a receiver on the object; 1000 is passed as an int, the type the
+            // falling damage handlers take.
+            other.SendMessage("ApplyFallingDamage", 1000);
         }
         else if (other.attachedRigidbody)
         {
