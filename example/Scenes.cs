@@ -61,7 +61,7 @@ public static class Scenes
 	/// <summary>A hidden renderer that a DoActivateTrigger shows and hides.</summary>
 	public static GameObject Flash(string name, GameObject parent)
 	{
-		GameObject go = Make(name, parent.transform.position, parent);
+		GameObject go = Make(name, parent ? parent.transform.position : Vector3.zero, parent);
 		go.AddComponent<Renderer>().enabled = false;
 		RenderToggle toggle = go.AddComponent<RenderToggle>();
 		toggle.toggleType = ToggleType.Toggle;
@@ -276,7 +276,7 @@ public static class Scenes
 		attack.typeOfAttack = DamageType.Melee;
 		attack.blockFx = Prefab("EnemyBlockFx").transform;
 		enemy.AddComponent<EnemyBlocking>();
-		enemy.AddComponent<EnemyDamage>().deathTrigger = Flash("EnemyDeathFlash", enemy);
+		enemy.AddComponent<EnemyDamage>().deathTrigger = Flash("EnemyDeathFlash", null);
 		enemy.AddComponent<EnemyAnimations>();
 		enemy.active = true;
 		return enemy;
