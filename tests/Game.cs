@@ -51,6 +51,18 @@ public abstract class Game
 		return GUI.drawn.FindAll(r => r.texture == texture).Count;
 	}
 
+	/// <summary>Runs frames for that long and tells whether the condition held in any of them.</summary>
+	protected static bool Ever(System.Func<bool> condition, float seconds)
+	{
+		bool held = false;
+		for (int i = 0; i < (int)(seconds * 60); i++)
+		{
+			Engine.Step();
+			held |= condition();
+		}
+		return held;
+	}
+
 	protected static GameObject Player { get { return GameObject.FindWithTag("Player"); } }
 	protected static CharacterState PlayerState { get { return Player.GetComponent<CharacterState>(); } }
 	protected static T Hud<T>() where T : Component { return GameObject.Find("HUD").GetComponent<T>(); }

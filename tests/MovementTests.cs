@@ -27,17 +27,6 @@ public class MovementTests : Game
 		Assert.InRange(actual, expected - 0.05f, expected + 0.05f);
 	}
 
-	/// <summary>Runs up to two seconds and tells whether the player slid at any point.</summary>
-	static bool Slides()
-	{
-		bool slid = false;
-		for (int i = 0; i < 120; i++)
-		{
-			Engine.Step();
-			slid |= PlayerState.Sliding;
-		}
-		return slid;
-	}
 
 	static int Played(string clip)
 	{
@@ -204,12 +193,12 @@ public class MovementTests : Game
 		Level();
 		GameObject slope = Slope(46);
 		Place(new Vector3(-20, 7, -20));
-		Assert.True(Slides());
+		Assert.True(Ever(() => PlayerState.Sliding, 2f));
 
 		Object.Destroy(slope);
 		Slope(45);
 		Place(new Vector3(-20, 7, -20));
-		Assert.False(Slides());
+		Assert.False(Ever(() => PlayerState.Sliding, 2f));
 	}
 
 	[Fact]
