@@ -168,6 +168,7 @@ public static class Scenes
 	{
 		GameObject player = Make("Player", position);
 		player.tag = "Player";
+		player.layer = 8;
 		player.active = false;
 		player.AddComponent<CharacterController>().center = new Vector3(0, 0.5f, 0);
 		player.AddComponent<Rigidbody>().isKinematic = true;
@@ -229,6 +230,7 @@ public static class Scenes
 		Make("hook", Vector3.zero, rope);
 		Make("rope", Vector3.zero, rope).AddComponent<Renderer>().material.name = "grappling_rope";
 		hook.hook_graphic_object = rope;
+		hook.layerMask = 1 << 8;
 		GameObject sphere = Prefab("HookProxy");
 		Box(sphere, Vector3.one, false);
 		hook.tempSphere = sphere;
