@@ -13,6 +13,10 @@ public abstract class Game
 	protected Game()
 	{
 		Engine.Reset();
+		GameObject stats = new GameObject("Stats");
+		stats.active = false;
+		stats.AddComponent<PlayerStatusManager>().ResetPlayerStats();
+		Engine.Reset();
 		Scenes.Register();
 		GamePause.Paused = false;
 	}
@@ -22,8 +26,6 @@ public abstract class Game
 	{
 		Application.LoadLevel(level);
 		Engine.Step();
-		PlayerStatusManager status = (PlayerStatusManager)Object.FindObjectOfType(typeof(PlayerStatusManager));
-		if (status) status.ResetPlayerStats();
 		Engine.Step();
 	}
 
