@@ -322,14 +322,15 @@ public class CombatTests : Game
 	}
 
 	[Fact]
-	public void TheEnemyJumpsTowardAHigherGroundedTarget()
+	public void TheEnemyJumpsAndDoubleJumpsTowardAHigherGroundedTarget()
 	{
 		Level(true);
-		Scenes.Ground("Ledge", new Vector3(20, 2, -30), new Vector3(4, 4, 4));
-		Player.transform.position = new Vector3(20, 4, -30);
-		Enemy.transform.position = new Vector3(20, 0, -14);
+		Scenes.Ground("Ledge", new Vector3(20, 3, -30), new Vector3(4, 6, 4));
+		Player.transform.position = new Vector3(20, 6, -30);
+		Enemy.transform.position = new Vector3(20, 0, -11);
 		CharacterState state = Enemy.GetComponent<CharacterState>();
-		Assert.True(Ever(() => state.Jumping, 2f));
+		Assert.True(Ever(() => state.Jumping, 1.5f));
+		Assert.True(Ever(() => state.DoubleJumping, 1.5f));
 	}
 
 	[Fact]
