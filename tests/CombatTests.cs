@@ -34,16 +34,6 @@ public class CombatTests : Game
 		return crate;
 	}
 
-	static int Sounds(string clip)
-	{
-		int count = 0;
-		foreach (AudioSource source in Object.FindObjectsOfType(typeof(AudioSource)))
-		{
-			if (source.clip && source.clip.name == clip) count++;
-		}
-		return count;
-	}
-
 	[Fact]
 	public void AttackPlaysTheComboDamagesAfterItsDelayAndQueuesTheNextStep()
 	{
@@ -107,7 +97,7 @@ public class CombatTests : Game
 		Assert.Equal(100, enemy.GetComponent<EnemyDamage>().health);
 		Assert.True(crate.rigidbody.velocity.x < 0f);
 		Assert.Equal(80f, crate.GetComponent<DestroyableEntity>().hitPoints);
-		Assert.Equal(1, Sounds("crack"));
+		Assert.Equal(1, Played("crack"));
 	}
 
 	[Fact]
@@ -120,9 +110,9 @@ public class CombatTests : Game
 		Assert.True(PlayerState.Blocking);
 		Assert.True(Player.animation.IsPlaying("block_idle"));
 		Assert.True(sparkle.emit);
-		Assert.Equal(1, Sounds("block"));
+		Assert.Equal(1, Played("block"));
 		Engine.Run(0.2f);
-		Assert.Equal(1, Sounds("block"));
+		Assert.Equal(1, Played("block"));
 
 		PlayerState.Freezing = true;
 		Engine.Step();
@@ -144,7 +134,7 @@ public class CombatTests : Game
 		Player.SendMessage("ApplyMeleeDamage", 35);
 		Assert.Equal(15, PlayerStatusManager.currentHealth);
 		Assert.True(low.isPlaying);
-		Assert.Equal(1, Sounds("hurt"));
+		Assert.Equal(1, Played("hurt"));
 		Engine.Step();
 		Assert.True(GameObject.Find("HurtFlash").renderer.enabled);
 
@@ -174,7 +164,7 @@ public class CombatTests : Game
 		Player.SendMessage("ApplyExplosionDamage", 0);
 		Player.SendMessage("ApplyExplosionDamage", -5);
 		Assert.Equal(50, PlayerStatusManager.currentHealth);
-		Assert.Equal(0, Sounds("hurt"));
+		Assert.Equal(0, Played("hurt"));
 	}
 
 	[Fact]
@@ -387,7 +377,7 @@ public class CombatTests : Game
 
 		crate.SendMessage("ApplyMeleeDamage", 5);
 		Assert.Equal(-1, entity.CurrentIndicatorLevel);
-		Assert.Equal(1, Sounds("thud"));
+		Assert.Equal(1, Played("thud"));
 		crate.SendMessage("ApplyMeleeDamage", 10);
 		Assert.Equal(0, entity.CurrentIndicatorLevel);
 		crate.SendMessage("ApplyExplosionDamage", 80);

@@ -65,6 +65,17 @@ public abstract class Game
 		return held;
 	}
 
+	/// <summary>How many audio sources hold that clip: one shot sounds and the sources that play it.</summary>
+	protected static int Played(string clip)
+	{
+		int count = 0;
+		foreach (AudioSource source in Object.FindObjectsOfType(typeof(AudioSource)))
+		{
+			if (source.clip && source.clip.name == clip) count++;
+		}
+		return count;
+	}
+
 	protected static GameObject Player { get { return GameObject.FindWithTag("Player"); } }
 	protected static CharacterState PlayerState { get { return Player.GetComponent<CharacterState>(); } }
 	protected static T Hud<T>() where T : Component { return GameObject.Find("HUD").GetComponent<T>(); }

@@ -27,17 +27,6 @@ public class MovementTests : Game
 		Assert.InRange(actual, expected - 0.05f, expected + 0.05f);
 	}
 
-
-	static int Played(string clip)
-	{
-		int count = 0;
-		foreach (AudioSource source in Object.FindObjectsOfType(typeof(AudioSource)))
-		{
-			if (source.clip && source.clip.name == clip) count++;
-		}
-		return count;
-	}
-
 	[Fact]
 	public void TheAxesWalkAndRunRelativeToTheCameraAndTheAnimationsFollowTheSpeed()
 	{
