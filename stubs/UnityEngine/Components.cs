@@ -41,18 +41,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying
-		{
-			get
-			{
-				foreach (AnimationState s in states.Values)
-				{
-					if (s.playing) return true;
-				}
-				return false;
-			}
-		}
-
 		public bool IsPlaying(string name)
 		{
 			AnimationState s = this[name];

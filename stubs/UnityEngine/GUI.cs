@@ -13,15 +13,14 @@ namespace UnityEngine
 	/// <summary>A blank placeholder with a name and a size.</summary>
 	public class Texture2D : Texture
 	{
-		Dictionary<int, Color> pixels = new Dictionary<int, Color>();
-
 		public Texture2D(int width, int height)
 		{
 			this.width = width;
 			this.height = height;
 		}
 
-		public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
+		/// <summary>Pixels are not kept: nothing is drawn, so a texture is its name and size.</summary>
+		public void SetPixel(int x, int y, Color color) { }
 
 		/// <summary>Nothing is uploaded to a graphics card here.</summary>
 		public void Apply() { }
@@ -47,9 +46,7 @@ namespace UnityEngine
 	public class GUIStyle
 	{
 		public string name { get; set; }
-		public GUIStyleState normal { get; } = new GUIStyle.State();
-
-		class State : GUIStyleState { }
+		public GUIStyleState normal { get; } = new GUIStyleState();
 
 		public GUIStyle() { name = ""; }
 
@@ -81,8 +78,6 @@ namespace UnityEngine
 		public static List<Record> drawn = new List<Record>();
 		static List<Record> recording = new List<Record>();
 		static List<Vector2> groups = new List<Vector2>();
-		internal static string nextControlName;
-		internal static string focusedControl;
 
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 		public static Color color { get; set; } = Color.white;
@@ -112,7 +107,6 @@ namespace UnityEngine
 				rect = new Rect(topLeft.x, topLeft.y, bottomRight.x - topLeft.x, bottomRight.y - topLeft.y),
 				color = color
 			});
-			nextControlName = null;
 		}
 
 		public static void Label(Rect position, string text) { Draw("Label", position, text, null); }
@@ -145,8 +139,9 @@ namespace UnityEngine
 
 		public static void BeginGroup(Rect position) { groups.Add(new Vector2(position.x, position.y)); }
 		public static void EndGroup() { groups.RemoveAt(groups.Count - 1); }
-		public static void SetNextControlName(string name) { nextControlName = name; }
-		public static void FocusControl(string name) { focusedControl = name; }
+		/// <summary>Keyboard focus is not modelled: the menus pick their control from their own selection.</summary>
+		public static void SetNextControlName(string name) { }
+		public static void FocusControl(string name) { }
 
 		/// <summary>Each behaviour's OnGUI starts with the matrix, colour and groups reset.</summary>
 		internal static void ResetState()
@@ -171,8 +166,6 @@ namespace UnityEngine
 			ResetState();
 			skin = null;
 			tooltip = null;
-			nextControlName = null;
-			focusedControl = null;
 		}
 	}
 

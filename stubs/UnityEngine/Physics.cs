@@ -29,18 +29,14 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
 		public ContactPoint[] contacts { get; internal set; }
 	}
 
 	public class ControllerColliderHit
 	{
-		public CharacterController controller { get; internal set; }
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
 		public Vector3 moveDirection { get; internal set; }
-		public float moveLength { get; internal set; }
 	}
 
 	public struct SoftJointLimit
@@ -197,11 +193,9 @@ namespace UnityEngine
 	public sealed class CharacterController : Collider
 	{
 		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
 		public Vector3 center { get; set; }
 		public bool isGrounded { get; private set; }
 		public Vector3 velocity { get; private set; }
-		public CollisionFlags collisionFlags { get; private set; }
 
 		Vector3 Centre { get { return transform.TransformPoint(center); } }
 
@@ -267,14 +261,13 @@ namespace UnityEngine
 					flags |= normal.y > 0.01f ? CollisionFlags.Below : normal.y < -0.01f ? CollisionFlags.Above : CollisionFlags.Sides;
 					if (touched.Add(box))
 					{
-						hits.Add(new ControllerColliderHit { controller = this, collider = box, point = point, normal = normal, moveDirection = motion.normalized, moveLength = motion.magnitude });
+						hits.Add(new ControllerColliderHit { collider = box, normal = normal, moveDirection = motion.normalized });
 					}
 				}
 				if (!pushed) break;
 			}
 			transform.position = position;
 			velocity = Time.deltaTime > 0f ? (position - start) / Time.deltaTime : Vector3.zero;
-			collisionFlags = flags;
 			isGrounded = (flags & CollisionFlags.Below) != 0;
 			foreach (ControllerColliderHit hit in hits) Engine.Send(gameObject, "OnControllerColliderHit", hit);
 			return flags;
