@@ -201,9 +201,9 @@ public class MenuTests : Game
 		Assert.True(Hud<HudManager>().IsMenuEnabledForPause());
 		Assert.True(GameObject.Find("GameLogo").renderer.enabled);
 		Assert.Equal("Resume", Texts()[0]);
-		PlayerStatusManager.Instance.RemoveHealth(10);
+		PlayerStatusManager.Instance.RemoveHealth(40);
 		Engine.Run(6);
-		Assert.Equal(40, PlayerStatusManager.currentHealth);
+		Assert.Equal(10, PlayerStatusManager.currentHealth);
 
 		Point(300, 450);
 		Press("Use");
