@@ -363,7 +363,7 @@ public class GrapplingHook : MonoBehaviour {
 					}
 				}
 				else
-					if(hook_graphic_top_transform != null){
+					if(hook_graphic_top_transform != null && hook_object != null){
 						hook_graphic_top_transform.position = Vector3.Lerp(annhas_hand_transform.position, hook_object.transform.TransformPoint(hook_object.GetComponent<ConfigurableJoint>().anchor),t_limit_time*6);
 						if(t_limit_time*6 > 1 && !attached_pointer && !effect_played_attached && attached_gameobject){
 							attached_pointer = (GameObject)Instantiate(attached_gameobject,hook_object.transform.TransformPoint(hook_object.GetComponent<ConfigurableJoint>().anchor), Quaternion.identity);

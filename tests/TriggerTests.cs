@@ -529,6 +529,7 @@ public class TriggerTests : Game
 		Assert.False(PlayerState.Hanging);
 		Assert.False(GameObject.Find("destroy_me_hinge"));
 		Assert.True(Player.transform.position.z > -25f);
+		NoExceptions();
 	}
 
 	[Fact]
