@@ -65,13 +65,13 @@ public abstract class AbstractColorTransition : MonoBehaviour, ITransition
 			if(from > to)
 			{
 				// The step is sized so that about time/factor ticks cover the whole distance. The
-				// final value can pass the target slightly and is not clamped.
+				// final step stops at the target.
 				float increment = TickTime(from,to,factor,time);
 				
 				// StopTransition clears the flag, and every channel loop exits at its next tick.
 				while(transition && from > to) 
 				{
-					from -= increment;
+					from = Mathf.Max(from - increment, to);
 					transitionColorType(from,type);
 					
 					yield return new WaitForSeconds(factor);
@@ -83,7 +83,7 @@ public abstract class AbstractColorTransition : MonoBehaviour, ITransition
 				
 				while(transition && from < to)
 				{
-					from += increment;
+					from = Mathf.Min(from + increment, to);
 					transitionColorType(from,type);
 					
 					yield return new WaitForSeconds(factor);

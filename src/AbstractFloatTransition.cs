@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// Steps a float from its current value toward a destination in fixed increments, one step every
-/// Factor seconds, until passing it or StopTransition is called.
+/// Factor seconds, until reaching it or StopTransition is called.
 /// </summary>
 public abstract class AbstractFloatTransition : MonoBehaviour, ITransition
 {
@@ -61,14 +61,13 @@ public abstract class AbstractFloatTransition : MonoBehaviour, ITransition
 			float tickTime = this.TickTime(from, to, this.factor, time);
 
 
-			// Equal values start no loop; the last step may overshoot the destination, since no
-			// clamp is applied.
+			// Equal values start no loop; the last step stops at the destination.
 			if (from > to)
 			{
 
 					while (this.transition && from > to)
 					{
-							from -= tickTime;
+							from = Mathf.Max(from - tickTime, to);
 							this.FloatTo(from);
 							// Factor is both the tick interval and the divisor of Time, so the
 							// whole run takes about Time seconds.
@@ -82,7 +81,7 @@ public abstract class AbstractFloatTransition : MonoBehaviour, ITransition
 
 					while (this.transition && @from < to)
 					{
-							@from += tickTime;
+							@from = Mathf.Min(@from + tickTime, to);
 							this.FloatTo(from);
 							yield return new WaitForSeconds(this.factor);
 					}

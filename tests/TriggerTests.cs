@@ -413,7 +413,7 @@ public class TriggerTests : Game
 		instant.haloStrength = 0.9f;
 		RenderSettingsTrigger stepped = Make<RenderSettingsTrigger>("Stepped", Vector3.zero);
 		stepped.ambientColor = new Color(0.8f, 1f, 0.5f);
-		stepped.fogColor = Color.black;
+		stepped.fogColor = new Color(0.2f, 0f, 0f);
 		stepped.fogDensity = 0.7f;
 		stepped.factor = 0.1f;
 		stepped.time = 1f;
@@ -437,11 +437,15 @@ public class TriggerTests : Game
 		Assert.Equal(0.9f, RenderSettings.fogColor.b, 4);
 		Engine.Run(0.2f);
 		Assert.Equal(1f - 0.06f, RenderSettings.ambientLight.r, 4);
+		Engine.Run(1f);
+		Assert.Equal(stepped.ambientColor, RenderSettings.ambientLight);
+		Assert.Equal(stepped.fogColor, RenderSettings.fogColor);
+		Assert.Equal(0.7f, RenderSettings.fogDensity);
 		stepped.repeatTrigger = true;
 		stepped.fogDensity = 0.2f;
 		stepped.DoActivateTrigger();
 		Engine.Run(1.2f);
-		Assert.InRange(RenderSettings.fogDensity, 0.15f, 0.2f);
+		Assert.Equal(0.2f, RenderSettings.fogDensity);
 
 		TransitionManager manager = TransitionManager.Instance;
 		manager.StartCoroutine(manager.TransitionFlareStrengthTo(0.8f, 0.1f, 0.5f));
