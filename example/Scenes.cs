@@ -267,7 +267,10 @@ public static class Scenes
 		enemy.AddComponent<Rigidbody>().isKinematic = true;
 		enemy.AddComponent<AudioSource>();
 		CharacterClips(enemy);
-		enemy.AddComponent<EnemyBehaviour>().spawnLength = 1f;
+		EnemyBehaviour behaviour = enemy.AddComponent<EnemyBehaviour>();
+		behaviour.spawnLength = 1f;
+		// Stops to swing within its blow's reach (hitPosition 1.5 + hitRadius 0.9).
+		behaviour.distanceBeforeAttack = 2f;
 		enemy.AddComponent<EnemyDirection>();
 		enemy.AddComponent<EnemyVertical>();
 		EnemyAttack attack = enemy.AddComponent<EnemyAttack>();

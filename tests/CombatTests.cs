@@ -303,12 +303,13 @@ public class CombatTests : Game
 		Engine.Run(0.8f);
 		Assert.Equal(EnemyState.Following, behaviour.State);
 		Assert.True(enemy.transform.position.z < -10.5f);
-		Engine.Run(1.5f);
+		Engine.Run(3f);
 		Assert.Contains(behaviour.State, new[] { EnemyState.Attacking, EnemyState.Blocking });
 		Vector3 still = enemy.transform.position;
 		Engine.Step();
 		Assert.Equal(still.z, enemy.transform.position.z, 3);
 		Assert.True(enemy.GetComponent<CharacterState>().Attacking || enemy.GetComponent<CharacterState>().Blocking);
+		Assert.True(PlayerStatusManager.currentHealth < 50);
 	}
 
 	[Fact]
