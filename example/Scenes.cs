@@ -357,9 +357,9 @@ public static class Scenes
 	public static void Level()
 	{
 		Hud(true);
-		Ground("Ground", new Vector3(0, -0.5f, 0), new Vector3(60, 1, 100));
+		Ground("Ground", new Vector3(0, -2.5f, 0), new Vector3(60, 5, 100));
 		Ground("PoolFloor", new Vector3(35, -5.5f, 0), new Vector3(10, 1, 100));
-		Ground("FarGround", new Vector3(50, -0.5f, 0), new Vector3(20, 1, 100));
+		Ground("FarGround", new Vector3(50, -2.5f, 0), new Vector3(20, 5, 100));
 		GameObject water = Make("Water", new Vector3(35, -2.5f, 0));
 		water.layer = 4;
 		Box(water, new Vector3(10, 5, 100), true);

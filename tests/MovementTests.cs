@@ -207,6 +207,11 @@ public class MovementTests : Game
 		Input.SetButton("Block", false);
 		Assert.False(PlayerState.AtWaterSurface);
 		Assert.True(GameObject.Find("UnderwaterBubbles(Clone)"));
+		Input.SetAxis("Horizontal", 1);
+		Engine.Run(2f);
+		Input.SetAxis("Horizontal", 0);
+		Assert.True(PlayerState.Swimming);
+		Assert.InRange(Player.transform.position.x, 35f, 40f);
 		Input.SetButton("Jump", true);
 		Engine.Run(1f);
 		Input.SetButton("Jump", false);
