@@ -140,6 +140,8 @@ public class CharacterAttack : MonoBehaviour
 		
 		timeBeforeDamage = currentAttackCombo.timeBeforeDamage;
 		
+		attackTimeBeforeIdle = currentAttackCombo.AttackTimeBeforeIdle;
+		
 		StartCoroutine(startStoppingFx());
 		
 		// Damage lands timeBeforeDamage seconds after the animation starts, not at its start.
@@ -154,11 +156,10 @@ public class CharacterAttack : MonoBehaviour
 		//wait the time we calculated
 		yield return new WaitForSeconds(timeBeforeAnimationEnds);
 		
-		attackTimeBeforeIdle = currentAttackCombo.AttackTimeBeforeIdle;
-		
-		// This uses the remaining wait, not the elapsed time; with an idle time of 1.2 and a
-		// remaining wait of 0.5 it gives 0.7. A negative value falls through at once.
-		float finalWaitTime = attackTimeBeforeIdle - timeBeforeAnimationEnds;
+		// The idle window counts from the attack's start, so the time already spent is taken off;
+		// with an idle time of 1.2 and an animation end at 0.6 it gives 0.6. A negative value
+		// falls through at once.
+		float finalWaitTime = attackTimeBeforeIdle - currentAttackCombo.TimeBeforeAnimationEnds;
 		
 		if(queued && !charState.Blocking && !charState.Freezing)
 		{
@@ -169,6 +170,8 @@ public class CharacterAttack : MonoBehaviour
 		}
 		else
 		{
+			// A press queued before a block or freeze is dropped, so a later attack does not chain it.
+			queued = false;
 			charState.Attacking = false;
 		}
 		
@@ -185,8 +188,7 @@ public class CharacterAttack : MonoBehaviour
 	
 	protected virtual IEnumerator startStoppingFx()
 	{
-		// This reads attackTimeBeforeIdle before Attack sets it for the current combo entry, so it
-		// uses the previous attack's value.
+		// Attack sets attackTimeBeforeIdle for the current combo entry before starting this.
 		yield return new WaitForSeconds(attackTimeBeforeIdle);
 		StopFx();
 	}

@@ -79,6 +79,17 @@ public class CombatTests : Game
 		Engine.Run(1.5f);
 		Press("Attack");
 		Assert.True(Player.animation.IsPlaying("punch1"));
+
+		// A press queued before a block is dropped, so the next attack does not chain it.
+		Engine.Run(0.2f);
+		Press("Attack");
+		Input.SetButton("Block", true);
+		Engine.Run(0.5f);
+		Input.SetButton("Block", false);
+		Engine.Run(1.5f);
+		Press("Attack");
+		Engine.Run(0.7f);
+		Assert.False(PlayerState.Attacking);
 	}
 
 	[Fact]
