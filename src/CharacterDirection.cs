@@ -20,6 +20,9 @@ public class CharacterDirection : MonoBehaviour, IApplyToMovement, IAfterMovemen
 	private Vector3 slamVec;
 	private float slamTime;
 	
+	private int speedModifiers;
+	private float prevModifier;
+	
 	protected CharacterMoving charMoving;
 	protected CharacterState charState;
 	
@@ -120,13 +123,20 @@ public class CharacterDirection : MonoBehaviour, IApplyToMovement, IAfterMovemen
 	
 	public IEnumerator SetCurrentSpeedModifier (float modifier, float length)
 	{
-		float prevModifier = charState.CurrentRunSpeedModifier;
+		// Overlapping calls keep the modifier from before the first of them, and the last one to
+		// end restores it.
+		if (speedModifiers++ == 0)
+		{
+			prevModifier = charState.CurrentRunSpeedModifier;
+		}
 		charState.CurrentRunSpeedModifier = modifier;
 		
 		yield return new WaitForSeconds(length);
 		
-		// Overlapping calls can restore an older modifier out of order.
-		charState.CurrentRunSpeedModifier = prevModifier;
+		if (--speedModifiers == 0)
+		{
+			charState.CurrentRunSpeedModifier = prevModifier;
+		}
 		
 	}
 	
@@ -152,9 +162,9 @@ public class CharacterDirection : MonoBehaviour, IApplyToMovement, IAfterMovemen
 			
 			if(slammed)
 			{
-				// The slam impulse fades linearly; with a duration of 0.5, after 0.2 seconds the
-				// vector is scaled by 0.3. This sum is returned without moveSpeed.
-				moveDirection += slamVec * (slamDuration - (Time.time - slamTime));
+				// The slam impulse fades linearly to zero; with a duration of 0.5, after 0.2 seconds
+				// the vector is scaled by 0.3. This sum is returned without moveSpeed.
+				moveDirection += slamVec * Mathf.Max(slamDuration - (Time.time - slamTime), 0);
 				
 				if(Time.time > slamTime + slamDuration)
 				{

@@ -363,6 +363,15 @@ public class MovementTests : Game
 		Assert.Equal(2f, PlayerState.CurrentRunSpeedModifier);
 		Engine.Run(0.2f);
 		Assert.Equal(1f, PlayerState.CurrentRunSpeedModifier);
+
+		// A second pill taken during the first keeps the speed until it ends too.
+		Player.GetComponent<PlayerStatusManager>().IncreaseSpeed(1f);
+		Engine.Run(0.5f);
+		Player.GetComponent<PlayerStatusManager>().IncreaseSpeed(1f);
+		Engine.Run(0.6f);
+		Assert.Equal(2f, PlayerState.CurrentRunSpeedModifier);
+		Engine.Run(0.5f);
+		Assert.Equal(1f, PlayerState.CurrentRunSpeedModifier);
 	}
 
 	[Fact]
