@@ -82,8 +82,8 @@ public class CharacterVertical : MonoBehaviour, IApplyToMovement
 		else if (charState.InAir() && !charState.Swimming)
 		{
 			// The fall is only reported once the character is sinking faster than 5 units per
-			// second.
-			if (newVerticalSpeed < -5)
+			// second, and once per fall.
+			if (newVerticalSpeed < -5 && !startingToFall && !charState.Falling)
 			{	
 				StartCoroutine(StartFalling());
 			}
@@ -105,8 +105,9 @@ public class CharacterVertical : MonoBehaviour, IApplyToMovement
 		Vector3 vec = hit.point;
 
 		// A zero hit point means the raycast hit nothing, so the character falls. Ground farther
-		// away than heightBeforeFall also counts as a fall.
-		if (vec == Vector3.zero || distance > heightBeforeFall)
+		// away than heightBeforeFall also counts as a fall. A fall already starting is not started
+		// again.
+		if (!startingToFall && (vec == Vector3.zero || distance > heightBeforeFall))
 		{
 			StartCoroutine(StartFalling());
 		}

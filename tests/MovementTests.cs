@@ -27,6 +27,12 @@ public class MovementTests : Game
 		Assert.InRange(actual, expected - 0.05f, expected + 0.05f);
 	}
 
+	class FallCounter : MonoBehaviour
+	{
+		public int count;
+		public void DidFall() { count++; }
+	}
+
 	[Fact]
 	public void TheAxesWalkAndRunRelativeToTheCameraAndTheAnimationsFollowTheSpeed()
 	{
@@ -72,6 +78,7 @@ public class MovementTests : Game
 		Assert.True(Moving.Grounded);
 		Assert.Equal(-0.01f * Time.deltaTime, Moving.movement.y, 6);
 
+		FallCounter falls = Player.AddComponent<FallCounter>();
 		Player.transform.position = new Vector3(20, 6, -30);
 		Engine.Run(0.1f);
 		Assert.False(PlayerState.Falling);
@@ -85,6 +92,7 @@ public class MovementTests : Game
 		Assert.False(PlayerState.Falling);
 		Assert.Equal(0f, Player.transform.position.y, 3);
 		Assert.True(Clips.IsPlaying("land"));
+		Assert.Equal(1, falls.count);
 		Assert.True(dust.emit);
 		Engine.Run(0.5f);
 		Assert.False(dust.emit);
