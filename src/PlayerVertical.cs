@@ -34,8 +34,9 @@ public class PlayerVertical : CharacterVertical
 		// Handle jump button.
 		bool jumpButton = PressingJumpButton();
 		
-		// Check whether if we are pressing the JumpButton and the player is not swimming
-		if (jumpButton && !charState.Swimming)
+		// Check whether if we are pressing the JumpButton, or pressed it within jumpTimeout, and the
+		// player is not swimming
+		if ((jumpButton || Time.time < lastJumpButtonTime + jumpTimeout) && !charState.Swimming)
 		{
 			// Check if the player is grounded and attempt to jump
 			if (charMoving.Grounded || charState.Grounded())
@@ -47,8 +48,8 @@ public class PlayerVertical : CharacterVertical
 					AudioSource.PlayClipAtPoint(jumpSound, transform.position);
 				}
 			}
-			// If the player is not grounded try to double jump
-			else
+			// If the player is not grounded try to double jump, on a press in this frame only
+			else if (jumpButton)
 			{
 				// This sound also plays even if no double jump happens.
 				TryToDoubleJump(jumpButton);

@@ -128,6 +128,19 @@ public class MovementTests : Game
 		PlayerState.Freezing = true;
 		Press("Jump");
 		Assert.False(PlayerState.Jumping);
+		PlayerState.Freezing = false;
+
+		// A press a few frames before landing jumps again on landing.
+		Press("Jump");
+		Engine.Run(0.2f);
+		Press("Jump");
+		Assert.True(PlayerState.DoubleJumping);
+		while (Player.transform.position.y > 0.4f) Engine.Step();
+		Press("Jump");
+		Engine.Run(0.1f);
+		Assert.True(PlayerState.Jumping);
+		Assert.False(PlayerState.DoubleJumping);
+		Assert.True(Player.transform.position.y > 0.5f);
 	}
 
 	[Fact]
