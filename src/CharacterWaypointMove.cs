@@ -27,7 +27,7 @@ public class CharacterWaypointMove : MonoBehaviour
 
     /// <summary>
     /// A waypoint equal to the one left before the current target is skipped, so the walker never
-    /// turns straight back.
+    /// turns straight back, unless the target can give no other one.
     /// </summary>
     public void SwitchWaypoint(GameObject newWaypoint)
     {
@@ -42,7 +42,13 @@ public class CharacterWaypointMove : MonoBehaviour
         }
         else
         {
-            SwitchWaypoint(currentTargetWpt.GetComponent<Waypoint>().getNextWpt());
+            Waypoint target = currentTargetWpt.GetComponent<Waypoint>();
+            // Only a random pick among several waypoints can give another one; else it turns back.
+            if (!target.returnRandomWpt || target.wptList.Length < 2)
+            {
+                oldWaypoint = null;
+            }
+            SwitchWaypoint(target.getNextWpt());
         }
 
     }

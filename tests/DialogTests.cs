@@ -194,6 +194,20 @@ public class DialogTests : Game
 		Assert.True(Npc.transform.forward.z < -0.99f);
 	}
 
+	[Fact]
+	public void TwoWaypointsThatPointAtEachOtherAreWalkedToAndFro()
+	{
+		Load(Scenes.FirstLevel);
+		GameObject first = GameObject.Find("Waypoint0"), second = GameObject.Find("Waypoint1");
+		first.GetComponent<Waypoint>().wptList = new GameObject[] { second };
+		second.GetComponent<Waypoint>().wptList = new GameObject[] { first };
+		Engine.Run(6.5f);
+		Assert.True(Vector3.Distance(Npc.transform.position, first.transform.position) < 1.5f);
+		Engine.Run(2f);
+		Assert.True(Vector3.Distance(Npc.transform.position, first.transform.position) > 5f);
+		Assert.True(Walking);
+	}
+
 	class VectorNear : System.Collections.Generic.IEqualityComparer<Vector3>
 	{
 		public bool Equals(Vector3 a, Vector3 b) { return Vector3.Distance(a, b) < 0.15f; }
