@@ -251,7 +251,9 @@ public class GrapplingHook : MonoBehaviour {
 						if(grapple_trigger && !can_hook){
 							hook_object = trigger_target;
 						}
-						else if(!hit.rigidbody){
+						// A target kept only by the grace period is not the current hit, so it
+						// gets a hinge at its remembered point.
+						else if(!hit.rigidbody || !(canSwingReal || canHookReal)){
 					
 							hook_object = new GameObject ();
 							hook_object.name = "destroy_me_hinge";
@@ -270,7 +272,7 @@ public class GrapplingHook : MonoBehaviour {
 						
 						// Dynamic targets anchor the joint at the hit point in local space; the
 						// temporary anchor already sits on hit_pos.
-						if(hook_object.name != "destroy_me_hinge" && !grapple_trigger)
+						if(hook_object.name != "destroy_me_hinge" && (!grapple_trigger || can_hook))
 							hook_object.GetComponent<ConfigurableJoint>().anchor  = hook_object.transform.InverseTransformPoint(hit_pos);
 						
 						physic_object = (GameObject) Instantiate (tempSphere, new Vector3(0,0,0), Quaternion.identity);

@@ -32,7 +32,7 @@ public class TemporaryPhysicsPlayer : MonoBehaviour {
 		// Applies a camera-relative force to focus on relevant plane and not 
 		// give the player a height-based advantage: do not want player to hang
 		// off the side of the cliff and re-choke himself.
-		if(horizMotion+vertMotion != 0 && !( hook_pointer.hook_mode == "grapple"))
+		if((horizMotion != 0 || vertMotion != 0) && !( hook_pointer.hook_mode == "grapple"))
 		{
 			Vector3 force = Camera.main.transform.TransformDirection( 
 				horizMotion*playerSpeed, 0, vertMotion*playerSpeed);

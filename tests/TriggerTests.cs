@@ -543,8 +543,10 @@ public class TriggerTests : Game
 		Press("Item");
 		Assert.Equal("swing", hook.hook_mode);
 		Input.SetAxis("Horizontal", 1);
+		Input.SetAxis("Vertical", -1);
 		Engine.Run(0.5f);
 		Input.SetAxis("Horizontal", 0);
+		Input.SetAxis("Vertical", 0);
 		Assert.True(PlayerState.Hanging);
 		Assert.InRange(hook.jointLimit.limit, hook.swing_rope_length, 2f);
 		Assert.True(GameObject.Find("HookProxy(Clone)").rigidbody.velocity.x != 0f);
@@ -559,6 +561,22 @@ public class TriggerTests : Game
 		Assert.False(GameObject.Find("destroy_me_hinge"));
 		Assert.False(GameObject.Find("HookGraphic(Clone)"));
 		Assert.False(PlayerState.Hanging);
+
+		// A target kept only by the grace period is hooked at its own point, not on a body that
+		// the aim has moved to.
+		hook.swing_tag = "Hookable";
+		GameObject.Find("Ground").tag = "Hookable";
+		Engine.Step();
+		Vector3 target = hook.hit_pos;
+		GameObject.Find("Ground").tag = "Untagged";
+		GameObject crate = Scenes.Make("Crate", target);
+		Scenes.Box(crate, Vector3.one, false);
+		crate.AddComponent<Rigidbody>().isKinematic = true;
+		Engine.Step();
+		Press("Item");
+		Assert.True(PlayerState.Hanging);
+		Assert.Equal("destroy_me_hinge", hook.hook_object.name);
+		Assert.Equal(target, hook.hook_object.transform.position);
 	}
 
 	[Fact]
