@@ -15,8 +15,10 @@ public class TriggerSendMsgOnDisable : MonoBehaviour
 	
 	protected void ActivateTrigger (Object target)
 	{
-		// Looked up by name on every disable; GameObject.Find sees only active objects.
+		// Looked up by name on every disable; GameObject.Find sees only active objects, so an
+		// inactive, missing or destroyed receiver gets nothing.
 		obj = GameObject.Find( nameToHit );
-		obj.SendMessage( msgToSend );
+		if ( obj )
+			obj.SendMessage( msgToSend );
 	}
 }

@@ -288,6 +288,12 @@ public class TriggerTests : Game
 
 		ball.SetActiveRecursively(false);
 		Assert.Equal(1, told.count);
+
+		// With its receiver gone, a disabled copy sends nothing and throws nothing.
+		ball.SetActiveRecursively(true);
+		spawner.gameObject.active = false;
+		ball.SetActiveRecursively(false);
+		NoExceptions();
 	}
 
 	[Fact]
