@@ -35,17 +35,16 @@ public class Spawner : Trigger
 		GameObject targetGo = target as GameObject;
 		if ( targetGo )
 		{
-			// This scales the source object itself, not only the copy, so later copies inherit the
-			// change too.
-			if ( scaleSpawnedObjects )
-				targetGo.transform.localScale = transform.localScale;
-				
 			Vector3 spawnPosition;
 			Quaternion spawnRotation;
 			getSpawnPositionAndRotation(targetGo, out spawnPosition, out spawnRotation);
 			
 			GameObject go = (GameObject)Instantiate( targetGo, spawnPosition, spawnRotation);
 			Transform goTransform = go.transform;
+			
+			// Only the copy is scaled; the source object keeps its own scale.
+			if ( scaleSpawnedObjects )
+				goTransform.localScale = transform.localScale;
 			
 			if ( addAsChildTo == SpawnParents.This)
 			{
@@ -133,27 +132,25 @@ public class Spawner : Trigger
 				spawnRotation = transform.rotation;
 		}
 
-		// These are the quaternion's x, y and z parts, not Euler angles; a randomized axis
-		// replaces its part with a value from 0 to 2.
-		float xValue = spawnRotation.x;
-		float yValue = spawnRotation.y;
-		float zValue = spawnRotation.z;
+		// These are the rotation's Euler angles; a randomized axis replaces its angle with a value
+		// from 0 to 360.
+		float xValue = spawnRotation.eulerAngles.x;
+		float yValue = spawnRotation.eulerAngles.y;
+		float zValue = spawnRotation.eulerAngles.z;
 		
 		if ( randomizeSpawnRotationX )
-			xValue = Random.Range(0.0f, 2.0f);
+			xValue = Random.Range(0.0f, 360.0f);
 			
 		if ( randomizeSpawnRotationY )
-			yValue = Random.Range(0.0f, 2.0f);
+			yValue = Random.Range(0.0f, 360.0f);
 			
 		if ( randomizeSpawnRotationZ )
-			zValue = Random.Range(0.0f, 2.0f);
+			zValue = Random.Range(0.0f, 360.0f);
 						
-		// The mixed parts are used as a look direction, so the result is a fresh facing rather
-		// than a small tweak.
+		// Only the randomized axes change; the others keep the spawn rotation's angles.
 		if ( randomizeSpawnRotationX || randomizeSpawnRotationY || randomizeSpawnRotationZ )
 		{
-			Vector3 direction = new Vector3(xValue, yValue, zValue);
-			spawnRotation = Quaternion.LookRotation( direction );
+			spawnRotation = Quaternion.Euler(xValue, yValue, zValue);
 		}
 	}
 	

@@ -66,11 +66,12 @@ public class Teleporter : Trigger
 				spawnRD.velocity = direction;
 			}
 			
-			// The same object can be listed more than once, and going over the cap destroys the
-			// teleported object itself.
+			// Each object is listed once, so teleporting the same one again never goes over the cap
+			// and destroys it; a new one over the cap destroys the oldest.
 			if ( maxSpawnAmount > 0 )
 			{
-				spawnedGameObjects.Add(targetGo);
+				if ( !spawnedGameObjects.Contains(targetGo) )
+					spawnedGameObjects.Add(targetGo);
 				if ( spawnedGameObjects.Count > maxSpawnAmount )
 				{
 					GameObject firstEnter = spawnedGameObjects[0] as GameObject;
@@ -108,25 +109,24 @@ public class Teleporter : Trigger
 				teleportRotation = transform.rotation;
 		}
 
-		// As in Spawner, these are quaternion parts, and randomizing one turns the result into a
-		// look direction.
-		float xValue = teleportRotation.x;
-		float yValue = teleportRotation.y;
-		float zValue = teleportRotation.z;
+		// As in Spawner, these are Euler angles, and a randomized axis gets an angle from 0 to 360
+		// while the others keep theirs.
+		float xValue = teleportRotation.eulerAngles.x;
+		float yValue = teleportRotation.eulerAngles.y;
+		float zValue = teleportRotation.eulerAngles.z;
 		
 		if ( randomizeTeleportSpawnRotationX )
-			xValue = Random.Range(0.0f, 2.0f);
+			xValue = Random.Range(0.0f, 360.0f);
 			
 		if ( randomizeTeleportSpawnRotationY )
-			yValue = Random.Range(0.0f, 2.0f);
+			yValue = Random.Range(0.0f, 360.0f);
 			
 		if ( randomizeTeleportSpawnRotationZ )
-			zValue = Random.Range(0.0f, 2.0f);
+			zValue = Random.Range(0.0f, 360.0f);
 						
 		if ( randomizeTeleportSpawnRotationX || randomizeTeleportSpawnRotationY || randomizeTeleportSpawnRotationZ )
 		{
-			Vector3 direction = new Vector3(xValue, yValue, zValue);
-			teleportRotation = Quaternion.LookRotation( direction );
+			teleportRotation = Quaternion.Euler(xValue, yValue, zValue);
 		}
 	}
 

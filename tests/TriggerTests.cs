@@ -403,6 +403,23 @@ public class TriggerTests : Game
 		Engine.Step();
 		Assert.Equal(location.position, copy.transform.position);
 		Assert.Equal(180f, copy.transform.eulerAngles.y, 3);
+
+		// A random turn about one axis keeps the others, and teleporting the same object past the
+		// cap keeps it.
+		teleporter.repeatTrigger = true;
+		teleporter.randomizeTeleportSpawnRotationY = true;
+		teleporter.maxSpawnAmount = 1;
+		teleporter.DoActivateTrigger();
+		teleporter.DoActivateTrigger();
+		Engine.Step();
+		Assert.True(copy);
+		Assert.Equal(0f, copy.transform.eulerAngles.x, 3);
+		Assert.Equal(0f, copy.transform.eulerAngles.z, 3);
+		spawner.randomizeSpawnRotationY = true;
+		spawner.DoActivateTrigger();
+		Engine.Step();
+		Assert.All(System.Array.FindAll(Object.FindObjectsOfType(typeof(Transform)), t => t.name == "Crate(Clone)"),
+			t => Assert.Equal(0f, ((Transform)t).eulerAngles.x, 3));
 	}
 
 	[Fact]
