@@ -78,17 +78,18 @@ public class RenderSettingsTrigger : Trigger
             // The density transition receives the same factor and time as the color transitions,
             // so all of them step together.
             StartCoroutine(TransitionManager.Instance.TransitionFogDensityTo(fogDensity, factor, time));
+            StartCoroutine(TransitionManager.Instance.TransitionFlareStrengthTo(flareStrength, factor, time));
+            StartCoroutine(TransitionManager.Instance.TransitionHaloStrengthTo(haloStrength, factor, time));
         }
         else
         {
             // apply all the settings instantly
             RenderSettings.ambientLight = ambientColor;
-            // Flare strength is written only in the instant branch.
             RenderSettings.flareStrength = flareStrength;
             RenderSettings.fogColor = fogColor;
             RenderSettings.fogDensity = fogDensity;
-            // Halo strength is also written only in the instant branch. All five settings are
-            // applied in a single frame with no interpolation, and factor and time are ignored.
+            // All five settings are applied in a single frame with no interpolation, and factor
+            // and time are ignored.
             RenderSettings.haloStrength = haloStrength;
         }
     }

@@ -438,6 +438,8 @@ public class TriggerTests : Game
 		stepped.ambientColor = new Color(0.8f, 1f, 0.5f);
 		stepped.fogColor = new Color(0.2f, 0f, 0f);
 		stepped.fogDensity = 0.7f;
+		stepped.flareStrength = 0.5f;
+		stepped.haloStrength = 0.6f;
 		stepped.factor = 0.1f;
 		stepped.time = 1f;
 		Engine.Step();
@@ -464,6 +466,8 @@ public class TriggerTests : Game
 		Assert.Equal(stepped.ambientColor, RenderSettings.ambientLight);
 		Assert.Equal(stepped.fogColor, RenderSettings.fogColor);
 		Assert.Equal(0.7f, RenderSettings.fogDensity);
+		Assert.Equal(0.5f, RenderSettings.flareStrength, 4);
+		Assert.Equal(0.6f, RenderSettings.haloStrength, 4);
 		stepped.repeatTrigger = true;
 		stepped.fogDensity = 0.2f;
 		stepped.DoActivateTrigger();
