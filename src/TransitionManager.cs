@@ -19,6 +19,7 @@ public class TransitionManager : MonoBehaviour
 	private              FlareStrengthTransition      flareStrengthTransition;
 	private              HaloStrengthTransition        haloStrengthTransition;
 	private FullScreenBackgroundGUI fullScreen;
+	private Texture2D colorFadeTexture;
 	
 	private static TransitionManager instance;
 	
@@ -164,9 +165,11 @@ public class TransitionManager : MonoBehaviour
     /// </param>
 	public IEnumerator FadeOut(Color color,float factor,float time)
 	{
-		// Builds a 1x1 texture of the colour. Apply uploads the pixel, because SetPixel alone does
-		// not change what is drawn. A new texture is made on every call.
-		Texture2D fadeTexture = new Texture2D(1,1);
+		// Paints the colour into a 1x1 texture, made on the first colour fade and reused after.
+		// Apply uploads the pixel, because SetPixel alone does not change what is drawn.
+		if(!colorFadeTexture)
+			colorFadeTexture = new Texture2D(1,1);
+		Texture2D fadeTexture = colorFadeTexture;
 			fadeTexture.SetPixel(0,0,color);
 			fadeTexture.Apply();
 		yield return StartCoroutine(FadeOut(fadeTexture,factor,time));
@@ -195,10 +198,9 @@ public class TransitionManager : MonoBehaviour
 		// The overlay is enabled before the alpha starts moving so the first tick is visible.
 		fullScreen.EnableGUI = true;
 		
-		// A target alpha of 1 fades the image in over the scene. The overlay is switched off again
-		// once the wait ends, so the image does not stay on screen afterwards.
+		// A target alpha of 1 fades the image in over the scene. The overlay stays on afterwards,
+		// so the screen stays covered until a FadeIn uncovers it.
 		yield return StartCoroutine(cameraFade.StartTransition(1f));
-		fullScreen.EnableGUI = false;
 	}
 	
 		/// <summary>
@@ -215,7 +217,9 @@ public class TransitionManager : MonoBehaviour
     /// </param>
 	public IEnumerator FadeIn(Color color, float fadeLength, float time)
 	{
-		Texture2D fadeTexture = new Texture2D(1,1);
+		if(!colorFadeTexture)
+			colorFadeTexture = new Texture2D(1,1);
+		Texture2D fadeTexture = colorFadeTexture;
 			fadeTexture.SetPixel(0,0,color);
 			fadeTexture.Apply();
 		yield return StartCoroutine(FadeIn(fadeTexture,fadeLength,time));

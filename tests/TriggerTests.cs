@@ -495,7 +495,8 @@ public class TriggerTests : Game
 		Assert.InRange(screen.FullScreenAlpha, 0.4f, 0.6f);
 		Assert.Contains(GUI.drawn, r => r.rect.width == Screen.width && r.color.a < 1f);
 		Engine.Run(0.6f);
-		Assert.False(screen.EnableGUI);
+		Assert.True(screen.EnableGUI);
+		Assert.Contains(GUI.drawn, r => r.rect.width == Screen.width && r.color.a == 1f);
 		Assert.Equal(1f, screen.FullScreenAlpha, 4);
 		manager.StartCoroutine(manager.FadeIn(Color.black, 0.1f, 1f));
 		Engine.Run(1.2f);
