@@ -4,7 +4,7 @@ using UnityEngine;
 Base class used display specific textures depending on the platform
 */
 [AddComponentMenu ("ESE Controller")]
-public class GamePadIconController
+public class GamePadIconController : MonoBehaviour
 {
 	// texture to display when running
 	public Texture2D run;

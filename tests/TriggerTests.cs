@@ -714,6 +714,7 @@ public class TriggerTests : Game
 		Assert.Equal(SelectedItemType.Compass, compass.Type);
 		Assert.Same(sign.transform, compass.GetComponent<LookAt>().whatToLookAt);
 		Assert.Equal(SelectedItemType.karmaBomb, bomb.Type);
+		Assert.True(new GameObject("Pad").AddComponent<GamePadIconController>());
 
 		string folder = Directory.CreateTempSubdirectory().FullName;
 		string before = Directory.GetCurrentDirectory();
