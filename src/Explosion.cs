@@ -87,7 +87,10 @@ public class Explosion : MonoBehaviour {
 	
 	private void ApplyDamageToCharacterController(Collider hit, Vector3 explosionPosition)
 	{
-		float damage = GetDamageFromRigidbody(hit.rigidbody, explosionPosition);
+		// A character controller may have no rigidbody, so the distance is taken from its own
+		// bounds, with the same linear falloff as GetDamageFromRigidbody.
+		float distance = Vector3.Distance(hit.ClosestPointOnBounds(explosionPosition), explosionPosition);
+		float damage = (1.0f - Mathf.Clamp01(distance / explosionRadius)) * explosionDamage;
 		hit.SendMessage("ApplyExplosionDamage", (int)damage, SendMessageOptions.DontRequireReceiver);
 	}
 	
@@ -95,7 +98,7 @@ public class Explosion : MonoBehaviour {
 	{
 		// Push direction runs from the centre to the nearest bounds point, so closer targets get a
 		// shorter push.
-		Vector3 closest = hit.rigidbody.ClosestPointOnBounds(explosionPosition);
+		Vector3 closest = hit.ClosestPointOnBounds(explosionPosition);
 		Vector3 directionPush = closest - transform.position;
 		// With the defaults, 1000 / 50 scales the push vector by 20.
 		hit.SendMessage("Slam", directionPush * (explosionForce / characterForceDivider));

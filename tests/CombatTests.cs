@@ -436,6 +436,20 @@ public class CombatTests : Game
 		Assert.False(boom.GetComponent<ParticleEmitter>().emit);
 		Engine.Run(1f);
 		Assert.False(boom);
+
+		// A character controller without a rigidbody is hurt and pushed by its own bounds.
+		Object.Destroy(Player.rigidbody);
+		Engine.Run(5.5f);
+		Player.transform.position = new Vector3(20, 0, -30);
+		Engine.Run(0.2f);
+		int health = PlayerStatusManager.currentHealth;
+		GameObject weak = ExplosionPrefab();
+		weak.GetComponent<Explosion>().explosionDamage = 10;
+		Object.Instantiate(weak, new Vector3(20, 0.5f, -27), Quaternion.identity);
+		Engine.Step();
+		Assert.Equal(health - (int)(10f * (1f - 2.5f / 6f)), PlayerStatusManager.currentHealth);
+		Assert.True(Player.GetComponent<CharacterDirection>().slammed);
+		NoExceptions();
 	}
 
 	[Fact]

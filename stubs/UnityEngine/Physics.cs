@@ -62,6 +62,14 @@ namespace UnityEngine
 			}
 		}
 
+		public Vector3 ClosestPointOnBounds(Vector3 position)
+		{
+			Vector3 min, max;
+			Bounds(out min, out max);
+			for (int i = 0; i < 3; i++) position[i] = Mathf.Clamp(position[i], min[i], max[i]);
+			return position;
+		}
+
 		internal virtual Vector3 ClosestPoint(Vector3 point) { return transform.position; }
 		internal virtual void Bounds(out Vector3 min, out Vector3 max) { min = max = transform.position; }
 		internal virtual bool RayHit(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
