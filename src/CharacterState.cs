@@ -238,7 +238,7 @@ public class CharacterState : MonoBehaviour
 	public void DidLandInWater()
 	{
 		Swimming = true;
-		DoubleJumping = false;
+		SuperJumping = false;
 		Sliding = false;
 		Jumping = false;
 		DoubleJumping = false;

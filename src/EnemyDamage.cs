@@ -23,7 +23,9 @@ public class EnemyDamage : CharacterDamage
 	/// </summary>
 	protected override bool RemoveHealth(int damage)
 	{
-		StartCoroutine(GotHit());
+		// A later hit starts the pause over, so an earlier hit's wait does not cut it short.
+		StopCoroutine("GotHit");
+		StartCoroutine("GotHit");
 		health -= damage;
 
 		if(health <= 0)

@@ -87,7 +87,7 @@ public class PlayerDeath : MonoBehaviour
 	{
 		// With no current checkpoint the player goes to the world origin, facing identity.
 		Vector3 position = new Vector3(0, 0, 0);
-		Quaternion rotation = new Quaternion();
+		Quaternion rotation = Quaternion.identity;
 		
 		Respawn respawn = Respawn.CurrentRespawn;
         if (respawn)

@@ -106,9 +106,6 @@ public class PlayerStatusManager : MonoBehaviour
 	/// </summary>
 	public void Awake()
 	{
-		// Runs before the reset, so a carried-over selection is applied first.
-		itemActivation();
-		
 		// If this levels is actually the start screen (0) or the GUI load level (1) then reset
 		// player stats. Otherwise, if this is actually a gameplay level better
 		// to maintain current stats.
@@ -116,6 +113,9 @@ public class PlayerStatusManager : MonoBehaviour
 		{
 			ResetPlayerStats();	
 		}
+		
+		// Runs after the reset, so the tools shown match the selection that is kept.
+		itemActivation();
 	}
 	
 	/// <summary>
