@@ -102,8 +102,8 @@ public class GameGUI : AbstractGameGUI {
       DrawHeart (heartsToDraw, healthImage);
 
       //calculate the position to draw the half hear
-      int xToDrawHalf = (int) healthImageOffset.x + healthImage.width * ( heartsToDraw % healthColumnSize);
-      int yToDrawHalf = (int) healthImageOffset.y + healthImage.height * ( heartsToDraw / healthColumnSize);
+      int xToDrawHalf = (int) healthImageOffset.x + 64 * ( heartsToDraw % healthColumnSize);
+      int yToDrawHalf = (int) healthImageOffset.y + 64 * ( heartsToDraw / healthColumnSize);
 
       // Leftover points scale the partial heart; for example 7 gives a heart 0.7 as wide and as
       // tall, centred across the slot's width.

@@ -44,7 +44,7 @@ public class GamePause : MonoBehaviour
 	{
 		// Pause messages are sent when the requested state differs from the stored one, or when
 		// the time scale does not match a paused game.
-		if(Paused != pause || IsPauseOppositeOfTimeScale( true ))
+		if(Paused != pause || IsPauseOppositeOfTimeScale( pause ))
 		{
 			Object[] objects = FindObjectsOfType(typeof(GameObject));
 			foreach (GameObject go in objects)
