@@ -76,12 +76,12 @@ public abstract class AbstractFloatTransition : MonoBehaviour, ITransition
 					 }
 			}
 
-			else if (@from < to)
+			else if (from < to)
 			{
 
-					while (this.transition && @from < to)
+					while (this.transition && from < to)
 					{
-							@from = Mathf.Min(@from + tickTime, to);
+							from = Mathf.Min(from + tickTime, to);
 							this.FloatTo(from);
 							yield return new WaitForSeconds(this.factor);
 					}

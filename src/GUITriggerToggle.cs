@@ -33,7 +33,7 @@ public class GUITriggerToggle : TriggerToggle
 	
 	protected override void SetCurrent(GameObject target, bool current)
 	{
-		IGameGUI gui = null; ;
+		IGameGUI gui = null;
 		
 		if (guiTypeToEnable != GUIType.None)
 		{
@@ -93,7 +93,7 @@ public class GUITriggerToggle : TriggerToggle
 	/// </summary>
 	protected override void ToggleChildren(GameObject target, bool current)
 	{
-		IGameGUI gui = null; ;
+		IGameGUI gui = null;
 
 		if (guiTypeToEnable != GUIType.None)
 		{

@@ -5,7 +5,6 @@ This GUI class provides display on the health, item rupee count, and current hit
 */
 [RequireComponent(typeof(GameOptions))]
 [AddComponentMenu("ESE Interface/Options GUI")]
-[RequireComponent(typeof(GameOptions))]
 public class GameGUI : AbstractGameGUI {
 	public Texture2D healthImage   ;
 	public Texture2D heartContainer   ;
@@ -65,8 +64,8 @@ public class GameGUI : AbstractGameGUI {
 
 		// Layer order matters: regeneration hearts go first, then containers, then current health
 		// on top. Each heart stands for 10 points, so 35 max health gives 3 containers.
-		DrawHeart( (int) (PlayerStatusManager.regenerationLevel / 10), healthRegeneration);
-		DrawHeart( (int) (PlayerStatusManager.maxHealth / 10), heartContainer);
+		DrawHeart( PlayerStatusManager.regenerationLevel / 10, healthRegeneration);
+		DrawHeart( PlayerStatusManager.maxHealth / 10, heartContainer);
 		DrawCurrentHealth();
 		DrawImageBottomRightAligned( coinOffset, coinImage);
 		// Item types with no matching texture return null and draw nothing.

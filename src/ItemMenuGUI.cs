@@ -166,8 +166,8 @@ public class ItemMenuGUI : MonoBehaviour
 			}
 	
 			
-			arrow.rotation = Quaternion.Euler(new Vector3(((Quaternion)arrow.rotation).eulerAngles.x,((Quaternion)arrow.rotation).eulerAngles.y,angle));
-			highlight.rotation = Quaternion.Euler(new Vector3(((Quaternion)highlight.rotation).eulerAngles.x,((Quaternion)highlight.rotation).eulerAngles.y,(45*(currentItemSelected-1))));
+			arrow.rotation = Quaternion.Euler(new Vector3(arrow.rotation.eulerAngles.x,arrow.rotation.eulerAngles.y,angle));
+			highlight.rotation = Quaternion.Euler(new Vector3(highlight.rotation.eulerAngles.x,highlight.rotation.eulerAngles.y,(45*(currentItemSelected-1))));
 			
 			
 			
