@@ -74,7 +74,7 @@ public abstract class AbstractGameGUI : MonoBehaviour, IGameGUI
 	{
 		BeforeGUICreated();
 		
-		Vector3 scalingOffset = new Vector3(0f, 0f, 0);
+		Vector3 scalingOffset = Vector3.zero;
 		// Both axes scale by height alone, so at 600 pixels high everything draws at half size.
 		Vector3 scaleFactor = new Vector3(Screen.height / this.nativeVerticalResolution, Screen.height / this.nativeVerticalResolution, 1f);
 		GUI.matrix = Matrix4x4.TRS(scalingOffset, Quaternion.identity, scaleFactor);

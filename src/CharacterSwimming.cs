@@ -121,10 +121,8 @@ public class CharacterSwimming : MonoBehaviour, IApplyToMovement, IAfterMovement
 		{
 			// Crossing up with the direction, then that result with up, removes the vertical part
 			// and keeps the horizontal heading.
-			Vector3 hdir = new Vector3(0,1,0);
-			Vector3 temp_vector = Vector3.Cross(hdir, moveDirection);
-			hdir = new Vector3(0,1,0);
-			moveDirection = Vector3.Cross(temp_vector,hdir).normalized;			
+			Vector3 temp_vector = Vector3.Cross(Vector3.up, moveDirection);
+			moveDirection = Vector3.Cross(temp_vector,Vector3.up).normalized;			
 		}
 		else
 		{

@@ -3,7 +3,7 @@ using UnityEngine;
 [AddComponentMenu("ESE Player/GrapplingHook")]
 
 public class GrapplingHook : MonoBehaviour {
-	Vector3 shift_origin = new Vector3(0,0,0);
+	Vector3 shift_origin = Vector3.zero;
 	bool can_hook = false;
 	bool can_swing = false;
 	bool failed_hook = false;
@@ -275,7 +275,7 @@ public class GrapplingHook : MonoBehaviour {
 						if(hook_object.name != "destroy_me_hinge" && (!grapple_trigger || can_hook))
 							hook_object.GetComponent<ConfigurableJoint>().anchor  = hook_object.transform.InverseTransformPoint(hit_pos);
 						
-						physic_object = (GameObject) Instantiate (tempSphere, new Vector3(0,0,0), Quaternion.identity);
+						physic_object = (GameObject) Instantiate (tempSphere, Vector3.zero, Quaternion.identity);
 						charState.Jumping = false;
 						charState.Falling = false;
 						

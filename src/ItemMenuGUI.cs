@@ -154,7 +154,7 @@ public class ItemMenuGUI : MonoBehaviour
 				if(buttons != null && buttons.Count > 0){
 				
 					currentButtonSelected = buttons[currentItemSelected] as GUIAction;
-					highlight.localScale = new Vector3(1,1,1);
+					highlight.localScale = Vector3.one;
 				}
 			}
 			
@@ -206,7 +206,7 @@ public class ItemMenuGUI : MonoBehaviour
 	public void doDeselect(){
 		
 		if(highlight != null){
-			highlight.localScale = new Vector3(0,0,0);
+			highlight.localScale = Vector3.zero;
 			currentItemSelected = -1;
 		}
 		

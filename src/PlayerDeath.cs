@@ -86,7 +86,7 @@ public class PlayerDeath : MonoBehaviour
 	private void ResetPosition()
 	{
 		// With no current checkpoint the player goes to the world origin, facing identity.
-		Vector3 position = new Vector3(0, 0, 0);
+		Vector3 position = Vector3.zero;
 		Quaternion rotation = Quaternion.identity;
 		
 		Respawn respawn = Respawn.CurrentRespawn;

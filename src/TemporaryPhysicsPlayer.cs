@@ -14,9 +14,8 @@ public class TemporaryPhysicsPlayer : MonoBehaviour {
 		if(!hook_pointer.GetComponent < CharacterState > ().Hanging)	
 		{				
 			Vector3 origin = transform.position + Vector3.up;
-			Vector3 down = new Vector3(0, -1, 0);
 			// Destroys this object when ground lies within 2 units below a point 1 unit above it.
-			if (Physics.Raycast(origin, down, 2f))
+			if (Physics.Raycast(origin, Vector3.down, 2f))
 			{
 				Destroy(gameObject);
 			}
