@@ -36,8 +36,7 @@ public class CharacterMoving : MonoBehaviour
 		get
 		{
 			// This reflects the collision flags from the last Move call.
-			bool grounded = (collisionFlags & CollisionFlags.Below) != 0;
-			return grounded;
+			return (collisionFlags & CollisionFlags.Below) != 0;
 		}
 	}
 

@@ -136,9 +136,7 @@ public class CharacterSlide : MonoBehaviour, IApplyToMovement
 	private int RoundUpBy5(float number)
 	{
 		// Rounding goes up, not down: 41/5 = 8.2, which rounds up to 9, giving 45.
-		int temporaryFloor = Mathf.CeilToInt(number/5);
-		int flooredNumber = temporaryFloor * 5;
-		return flooredNumber;
+		return Mathf.CeilToInt(number/5) * 5;
 	}
 	
 	private void SendSlideMessage(float slide)

@@ -209,14 +209,12 @@ public class CharacterState : MonoBehaviour
 	/// </summary>
 	public bool InAir()
 	{
-		bool falling = (Falling || (Jumping || (SuperJumping || (DoubleJumping || Hanging))));
-		return falling;
+		return (Falling || (Jumping || (SuperJumping || (DoubleJumping || Hanging))));
 	}
 	public bool Grounded()
 	{
 		// Being in water is never grounded, even when no airborne flag is set.
-		bool grounded = (!InAir()) && (InWater == false);
-		return grounded;
+		return (!InAir()) && (InWater == false);
 	}
 	public bool ReadyToDoubleJump()
 	{

@@ -170,22 +170,19 @@ public class CharacterSwimming : MonoBehaviour, IApplyToMovement, IAfterMovement
 			{
 				// At the surface without a jump, vertical motion is dropped so the character stays
 				// at the surface.
-				Vector3 temp_dir = new Vector3 (moveDirection.x, 0 , MoveDirection.z);  
-				MoveDirection = temp_dir;	
+				MoveDirection = new Vector3 (moveDirection.x, 0 , MoveDirection.z);
 			}
 		}
 		else
 		{
 			// Under water, swimming up puts waterPlayer_jump_str into the y part of the direction.
-			Vector3 temp_dir = new Vector3 (moveDirection.x, waterPlayer_jump_str , moveDirection.z);  
-			MoveDirection = temp_dir;
+			MoveDirection = new Vector3 (moveDirection.x, waterPlayer_jump_str , moveDirection.z);
 		}
 	}
 	
 	public void swimDown()
 	{
-		Vector3 temp_dir = new Vector3 (moveDirection.x, -divedown_force , moveDirection.z);  
-		MoveDirection = temp_dir;	
+		MoveDirection = new Vector3 (moveDirection.x, -divedown_force , moveDirection.z);
 	}
 	
 	protected virtual void ApplySwimming() {}
@@ -228,8 +225,7 @@ public class CharacterSwimming : MonoBehaviour, IApplyToMovement, IAfterMovement
 			
 			// While swimming, the current gravity is taken from y each frame; it is 0 at the
 			// surface and down_gravity below it.
-			Vector3 temp_dir = new Vector3 (MoveDirection.x, MoveDirection.y - charMoving.Gravity , MoveDirection.z);
-			MoveDirection = temp_dir;
+			MoveDirection = new Vector3 (MoveDirection.x, MoveDirection.y - charMoving.Gravity , MoveDirection.z);
 			return MoveDirection;
 		}
 		return Vector3.zero;

@@ -21,9 +21,7 @@ public class EnemyDirection : CharacterDirection {
 	/// </summary>
 	protected override Vector3 UpdateTargetDirection()
 	{
-		Vector3 dir = Vector3.zero; 
-		dir = behave.distanceFromTarget;
-		return dir;
+		return behave.distanceFromTarget;
 	}
 	
 	public override Vector3 Movement()

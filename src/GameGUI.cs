@@ -152,10 +152,8 @@ public class GameGUI : AbstractGameGUI {
    
    private void DrawImageBottomAligned (Vector2 pos, Texture2D image)   {
 		
-		Vector2 position = pos;
-		Texture2D textureImage = image;
 		Vector2 size = new Vector2 (image.width, image.height);
-		DrawImageBottomAligned (position, textureImage, size);
+		DrawImageBottomAligned (pos, image, size);
    }
    
    private void DrawImageBottomAligned (Vector2 pos, Texture2D image, Vector2 imageSize)   {

@@ -123,8 +123,7 @@ public class GameOptions : MonoBehaviour
 	/// </summary>
 	public bool IsValidJoysticConnected()
 	{
-		bool isValidJoysticConnected = (XboxControllerConnected || PlayStationControllerConnected);
-		return isValidJoysticConnected;
+		return (XboxControllerConnected || PlayStationControllerConnected);
 	}
 	
 	/// <summary>

@@ -271,7 +271,6 @@ public class TransitionManager : MonoBehaviour
 		T create = gameObject.AddComponent<T>();		
 		create.Factor = factor;
 		create.Time = time;
-		currentTransition = create;
 		return create;
 	}
 	

@@ -210,10 +210,7 @@ public class Trigger : MonoBehaviour, ITriggerType, ITrigger
     {
         // Ready once cooldownTime seconds have elapsed since the last scheduled activation; e.g.
         // last 10 with cooldown 2 allows firing from 12.
-        float time = lastExecutionTime + cooldownTime;
-        bool hasBeenCooldown = time <= Time.time;
-
-        return hasBeenCooldown;
+        return lastExecutionTime + cooldownTime <= Time.time;
     }
 
     private void ActivateTriggerAndCount()
