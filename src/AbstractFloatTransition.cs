@@ -91,8 +91,8 @@ public abstract class AbstractFloatTransition : MonoBehaviour, ITransition
 	private float TickTime(float from, float to, float factor, float time)
 	{
                 float distance = to - from;
-                float getFactor = time / factor;
-                float tickTime = Mathf.Abs(distance / getFactor);
+                float totalTicks = time / factor;
+                float tickTime = Mathf.Abs(distance / totalTicks);
 
                 return tickTime;
 	}

@@ -239,10 +239,10 @@ public class CharacterAttack : MonoBehaviour
 		}		
 	}
 	
-	protected virtual void DealDamageToCollider (Collider hit, Vector3 explosionPosition, int damage)
+	protected virtual void DealDamageToCollider (Collider hit, Vector3 attackPosition, int damage)
 	{
 		//first, find the point that the attack hits relative to the enemy character
-		Vector3 closestPoint = hit.rigidbody.ClosestPointOnBounds(explosionPosition);
+		Vector3 closestPoint = hit.rigidbody.ClosestPointOnBounds(attackPosition);
 		
 		// The push runs from this character's origin to the nearest point on the target, so its
 		// strength grows with distance.

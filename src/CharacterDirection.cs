@@ -74,13 +74,13 @@ public class CharacterDirection : MonoBehaviour, IApplyToMovement, IAfterMovemen
 	{
 		// This is the lerp factor; at 175 and 60 fps it is about 2.9, so Lerp clamps it to 1 and
 		// the speed snaps to the target.
-		float targetVelocity = speedSmoothing*Time.deltaTime;
+		float lerpFactor = speedSmoothing*Time.deltaTime;
         float speed = Mathf.Min(targetDirection.magnitude, 1.0f);
 
         // Multiply the magnitude with the users max velocity
         speed *= charState.MaxRunSpeed * charState.CurrentRunSpeedModifier;
 
-        return Mathf.Lerp(moveSpeed, speed, targetVelocity);
+        return Mathf.Lerp(moveSpeed, speed, lerpFactor);
 	}
 	
 	public void OnControllerColliderHit(ControllerColliderHit hit)

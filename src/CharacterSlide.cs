@@ -64,10 +64,10 @@ public class CharacterSlide : MonoBehaviour, IApplyToMovement
 
 		// Both angles are rounded up to multiples of 5, so 46 and 50 both become 50 and count as
 		// too steep when the maximum is 50.
-		int flooredSlopeAngle = RoundUpBy5(groundSlopeAngle);
-		int flooredMaxSlopeAngle = RoundUpBy5(maxSlopeAngle);
+		int roundedSlopeAngle = RoundUpBy5(groundSlopeAngle);
+		int roundedMaxSlopeAngle = RoundUpBy5(maxSlopeAngle);
 
-		if (flooredSlopeAngle >= flooredMaxSlopeAngle) // if too steep for standing
+		if (roundedSlopeAngle >= roundedMaxSlopeAngle) // if too steep for standing
 		{
 			if (!charState.InAir())  // only add sliding if character is on ground and not jumping or falling
 			{

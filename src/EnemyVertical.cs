@@ -33,8 +33,8 @@ public class EnemyVertical : CharacterVertical {
 	protected override void ApplyJumping ()
 	{
 		if (!state.Freezing&& behave.State == EnemyState.Following) {
-			GameObject targetEnemy = behave.Target;
-			float playerHeight = targetEnemy.transform.position.y;
+			GameObject target = behave.Target;
+			float playerHeight = target.transform.position.y;
 			float enemyHeight = this.transform.position.y;
 			// With the defaults, a target 1.5 units higher tries a jump, and over 3 units higher
 			// also tries a double jump.

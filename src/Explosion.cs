@@ -123,10 +123,10 @@ public class Explosion : MonoBehaviour {
 		Vector3 closest = body.ClosestPointOnBounds(explosionPosition);
 		float distance = Vector3.Distance(closest, explosionPosition);
 		// Damage falls off linearly: with radius 6 and damage 100, a hit 3 units away takes 50.
-		float applyDamageNormalized = 1.0f - Mathf.Clamp01(distance / explosionRadius);
-		applyDamageNormalized *= explosionDamage;
+		float damage = 1.0f - Mathf.Clamp01(distance / explosionRadius);
+		damage *= explosionDamage;
 		
-		return applyDamageNormalized;
+		return damage;
 	}
 	
 	IEnumerator fireEffect ()

@@ -10,8 +10,8 @@ public class FlareStrengthTransition : AbstractFloatTransition
         return RenderSettings.flareStrength;
 	}
 	
-	protected override void FloatTo(float colorFrom)
+	protected override void FloatTo(float floatFrom)
 	{
-        RenderSettings.flareStrength = colorFrom;
+        RenderSettings.flareStrength = floatFrom;
 	}
 }

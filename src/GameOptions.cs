@@ -8,7 +8,7 @@ using UnityEngine;
 public class GameOptions : MonoBehaviour
 {
 	private string invertHorizontalAxis = "invertHorizontalAxis";
-	private bool defaultHorizontalAxis = false;
+	private bool defaultInvertHorizontalAxis = false;
 	private string invertVerticalAxis = "invertVerticalAxis";
 	private bool defaultInvertVerticalAxis = false;
 	
@@ -17,7 +17,7 @@ public class GameOptions : MonoBehaviour
 	public float defaultVerticalAxisSpeed = 1f;
 	private string verticalAxisSpeed = "verticalAxisSpeed";
 	
-	private bool defaultShowBeard = false;
+	private bool showBeard = false;
 	
 	private bool xboxControllerConnected;
 	private bool playStationControllerConnected;
@@ -25,7 +25,7 @@ public class GameOptions : MonoBehaviour
 	private bool joysticConnected;
 	public bool InvertHorizontalAxis
 	{
-		get{return GetBool(invertHorizontalAxis, defaultHorizontalAxis);}
+		get{return GetBool(invertHorizontalAxis, defaultInvertHorizontalAxis);}
 		set{SetBool(invertHorizontalAxis, value);}
 	}
 	
@@ -49,8 +49,8 @@ public class GameOptions : MonoBehaviour
 	
 	public bool ShowBeard
 	{
-		get{return defaultShowBeard;}
-		set{defaultShowBeard = value;}
+		get{return showBeard;}
+		set{showBeard = value;}
 	}
 	
 	public bool XboxControllerConnected

@@ -177,9 +177,9 @@ public class MainMenuGUI : AbstractMenuGUI
 	/// </summary>
 	private float MakeLevelLoadButton(float left, float top, int id, string name, string levelToLoad, Texture2D loadingScreen)
 	{
-		LeveLoadButton level01Button = new LeveLoadButton(id, name, levelToLoad);
-		level01Button.LoadingScreen = loadingScreen;
-		MakeButton(left, top, level01Button);
+		LeveLoadButton levelLoadButton = new LeveLoadButton(id, name, levelToLoad);
+		levelLoadButton.LoadingScreen = loadingScreen;
+		MakeButton(left, top, levelLoadButton);
 		top += defaultButtonHeight + defaultButtonGap;
 		return top;
 	}

@@ -69,15 +69,15 @@ public class Spawner : Trigger
 			
 			// Velocity is set after parenting and OnSpawned, so it is the last word on the body's
 			// motion.
-			Rigidbody spawnRD = go.rigidbody;
-			if (spawnRD)
+			Rigidbody body = go.rigidbody;
+			if (body)
 			{
 				Vector3 direction = transform.TransformDirection(spawnVelocity);
 				// spawnVelocity is in local space: the spawn location's axes when one is set,
 				// otherwise this object's.
 				if ( spawnLocation )
 					direction = spawnLocation.TransformDirection(spawnVelocity);
-				spawnRD.velocity = direction;
+				body.velocity = direction;
 			}
 			
 			// A cap of zero or less keeps no list and never destroys anything.

@@ -36,15 +36,15 @@ public class Teleporter : Trigger
 			getTeleportPositionAndRotation(targetGo, out teleportPosition, out teleportRotation);
 			
 			// The existing object is moved, not copied, so its identity and components carry over.
-			Transform go = targetGo.transform;
-			go.position = teleportPosition;
-			go.rotation = teleportRotation;
+			Transform targetTransform = targetGo.transform;
+			targetTransform.position = teleportPosition;
+			targetTransform.rotation = teleportRotation;
 
 			if ( addAsChildToThisTransform )
 			{
-				if ( go )
+				if ( targetTransform )
 				{
-					go.parent = transform;
+					targetTransform.parent = transform;
 				}
 			}
 			
@@ -55,15 +55,15 @@ public class Teleporter : Trigger
 			
 			OnTeleported(targetGo);
 			
-			Rigidbody spawnRD = targetGo.rigidbody;
-			if (spawnRD)
+			Rigidbody body = targetGo.rigidbody;
+			if (body)
 			{
 				// spawnVelocity is local: with a spawn location, its forward is where the body is
 				// sent.
 				Vector3 direction = transform.TransformDirection(spawnVelocity);
 				if ( spawnLocation )
 					direction = spawnLocation.TransformDirection(spawnVelocity);
-				spawnRD.velocity = direction;
+				body.velocity = direction;
 			}
 			
 			// Each object is listed once, so teleporting the same one again never goes over the cap

@@ -196,9 +196,9 @@ public class Trigger : MonoBehaviour, ITriggerType, ITrigger
     {
         if (canBeTriggered && CanExecuteTrigger())
         {
-            bool inCooldown = CheckCoolDown();
+            bool cooledDown = CheckCoolDown();
             // True means the cooldown has passed.
-            if (inCooldown)
+            if (cooledDown)
             {
                 lastExecutionTime = Time.time;
                 Invoke("ActivateTriggerAndCount", delay);
