@@ -109,9 +109,9 @@ public class CharacterMoving : MonoBehaviour
 		
 		// Contributions are summed in registration order, which follows the order in which
 		// components run Start.
-		foreach(IApplyToMovement movement1 in movements)
+		foreach(IApplyToMovement applyToMovement in movements)
 		{
-			movement = movement + movement1.Movement();
+			movement = movement + applyToMovement.Movement();
 		}
 
         // Each IApplyToMovement returns a velocity, and it is scaled to a per-frame displacement

@@ -26,7 +26,7 @@ public class CharacterState : MonoBehaviour
 	bool grapplingHooking;
 	bool freezing;
 	bool invulnerable;
-	bool movingByWaypoing;
+	bool movingByWaypoint;
 
 	// speed fields
 	public float maxRunSpeed = 7.0f;
@@ -108,9 +108,9 @@ public class CharacterState : MonoBehaviour
 		get { return invulnerable; }
 		set { invulnerable = value; }
 	}
-	public bool MovingByWaypoing {
-		get { return movingByWaypoing; }
-		set {movingByWaypoing = value;}
+	public bool MovingByWaypoint {
+		get { return movingByWaypoint; }
+		set {movingByWaypoint = value;}
 	}
 
 
@@ -244,7 +244,7 @@ public class CharacterState : MonoBehaviour
 	}
 	public void DidMoveByWaypoint(bool start)
 	{
-		MovingByWaypoing = start;
+		MovingByWaypoint = start;
 	}
 
 	/// <summary>
@@ -265,7 +265,7 @@ public class CharacterState : MonoBehaviour
 		Attacking = false;
 		Blocking = false;
 		GrapplingHooking = false;
-		MovingByWaypoing = false;
+		MovingByWaypoint = false;
 		Invulnerable = true;
 		Freezing = true;
 	}

@@ -26,7 +26,7 @@ public class ItemMenuGUI : MonoBehaviour
 	
 	private float vertical = 0;
 	private float horizontal = 0;
-	private float atantemp;
+	private float stickAngle;
 	private float angle;
 	
 	
@@ -130,24 +130,24 @@ public class ItemMenuGUI : MonoBehaviour
 			// A centred stick keeps the last selection.
 			if(vertical != 0 || horizontal != 0){
 				
-				atantemp = (Mathf.Atan2(horizontal, vertical));
+				stickAngle = (Mathf.Atan2(horizontal, vertical));
 				
 				// Moves Atan2's lower-left quadrant up by 2*PI, giving a continuous range from
 				// -PI/2 to 3*PI/2.
-				if(atantemp < -Mathf.PI*.5f)
-					atantemp = Mathf.PI*2 + Mathf.Atan2(horizontal, vertical);
+				if(stickAngle < -Mathf.PI*.5f)
+					stickAngle = Mathf.PI*2 + Mathf.Atan2(horizontal, vertical);
 			
 				
 				// Maps the angle to a slice. Stick up: (0+1.571-0.8)*1.29 = 0.99, which gives 1.
 				// Stick right: (1.571+1.571-0.8)*1.29 = 3.02, which gives 3.
-				currentItemSelected = Mathf.RoundToInt((atantemp + Mathf.PI*.5f -.8f)*1.29f);
+				currentItemSelected = Mathf.RoundToInt((stickAngle + Mathf.PI*.5f -.8f)*1.29f);
 				// Far lower-left gives about -1.03, which rounds to -1 and wraps to 7.
 				if(currentItemSelected < 0){
 					currentItemSelected = 7;
 				}
 				
 				// Roughly radians to degrees: PI/2 gives about 90.3.
-				angle = atantemp*57.5f;
+				angle = stickAngle*57.5f;
 				
 				// On the first frame the buttons are built only after this read, so the list can
 				// still be null.

@@ -14,15 +14,15 @@ public class JumpPad : MonoBehaviour
 		// Stopping first restarts the jump animation when it is already playing.
 		animation.Stop();
 		animation.Play("jump");
-		CharacterVertical _cvert = collider.GetComponent<CharacterVertical>();
-		if (_cvert)
+		CharacterVertical characterVertical = collider.GetComponent<CharacterVertical>();
+		if (characterVertical)
 		{
             if (audio)
             {
                 audio.Play();
             }
 
-            _cvert.SuperJump(jumpHeight);
+            characterVertical.SuperJump(jumpHeight);
 		}
 	}
 

@@ -14,10 +14,10 @@ public class ScrollingTextures : MonoBehaviour {
     public void FixedUpdate () {
 			if (scroll)
 			{
-	        float offset = Time.time * verticalScrollSpeed;
-			float othoffset = Time.time * horizontalScrollSpeed;
+	        float verticalOffset = Time.time * verticalScrollSpeed;
+			float horizontalOffset = Time.time * horizontalScrollSpeed;
 	        // Accessing renderer.material gives this object its own material instance.
-	        renderer.material.mainTextureOffset = new Vector2(othoffset , offset);
+	        renderer.material.mainTextureOffset = new Vector2(horizontalOffset , verticalOffset);
 			}
     }
 	
