@@ -121,15 +121,15 @@ public class CharacterSwimming : MonoBehaviour, IApplyToMovement, IAfterMovement
 		{
 			// Crossing up with the direction, then that result with up, removes the vertical part
 			// and keeps the horizontal heading.
-			Vector3 temp_vector = Vector3.Cross(Vector3.up, moveDirection);
-			moveDirection = Vector3.Cross(temp_vector,Vector3.up).normalized;			
+			Vector3 right = Vector3.Cross(Vector3.up, moveDirection);
+			moveDirection = Vector3.Cross(right,Vector3.up).normalized;			
 		}
 		else
 		{
 			print ("FATALER FEHLER");
-			var tempv = targetDirection;
-			tempv.y = 0;
-			moveDirection = tempv.normalized;
+			var airTarget = targetDirection;
+			airTarget.y = 0;
+			moveDirection = airTarget.normalized;
 		}
 		return moveDirection;
 	}
