@@ -95,7 +95,7 @@ public class CharacterSwimming : MonoBehaviour, IApplyToMovement, IAfterMovement
 	
 	private float UpdateMoveSpeed()
 	{
-		float frame_speed = speedSmoothing * Time.deltaTime;
+		float lerpFactor = speedSmoothing * Time.deltaTime;
 						
 		// Input length is capped at 1 so diagonal input does not swim faster than the run speed.
 		float targetSpeed = Mathf.Min(targetDirection.magnitude, 1.0f);
@@ -104,7 +104,7 @@ public class CharacterSwimming : MonoBehaviour, IApplyToMovement, IAfterMovement
 				
 		// The lerp factor is speedSmoothing * deltaTime; at 175 and 60 fps it is about 2.9, and
 		// Lerp clamps it to 1, so the speed reaches the target immediately.
-		return Mathf.Lerp(swimSpeed, targetSpeed, frame_speed);
+		return Mathf.Lerp(swimSpeed, targetSpeed, lerpFactor);
 	}
 	
 	public void OnControllerColliderHit(ControllerColliderHit hit)
